@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using Baklava;
+using BaklavaData;
+using GameSparks.Core;
+using GameSparks.Api.Responses;
+
+public class BLocalizeTMPro : MonoBehaviour
+{
+	public void UpdateStringKey(string key)
+	{
+	}
+
+	public void UpdateWithStringOverride(string text)
+	{
+	}
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using Baklava;
+using BaklavaData;
+using GameSparks.Core;
+using GameSparks.Api.Responses;
+
+public class Board : MonoBehaviour
+{
+	public void CreateBonusSuperItems(int count)
+	{
+	}
+
+	public void InitGame()
+	{
+	}
+
+	public void CoverWillFallFromTransform(Transform from)
+	{
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using Baklava;
+using BaklavaData;
+using GameSparks.Core;
+using GameSparks.Api.Responses;
+
+public class BossCharacter : MonoBehaviour
+{
+	public void GotHappy(bool isHappy)
+	{
+	}
+
+	public void GotUpset()
+	{
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using Baklava;
+using BaklavaData;
+using GameSparks.Core;
+using GameSparks.Api.Responses;
+
+public class CollectionResponse
+{
+	public CollectionResponse()
+	{
+	}
+
+	public bool collected;
+
+	public Vector3 collectionTarget;
+
+	public PieceCollected CollectedCallback;
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using Baklava;
+using BaklavaData;
+using GameSparks.Core;
+using GameSparks.Api.Responses;
+
+public class FacebookPanel : MonoBehaviour
+{
+	public void ShowTopScoresForLevel(int levelNumber)
+	{
+	}
+
+	public void JoinFacebookMode(bool joinMode)
+	{
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using Baklava;
+using BaklavaData;
+using GameSparks.Core;
+using GameSparks.Api.Responses;
+
+public class GSMediator
+{
+	public static GSMediator shared;
+
+	public void Init()
+	{
+	}
+
+	public void LoadGameProgress()
+	{
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using Baklava;
+using BaklavaData;
+using GameSparks.Core;
+using GameSparks.Api.Responses;
+
+public class GameItem : MonoBehaviour
+{
+	public PieceCollected CollectionComplete;
+}

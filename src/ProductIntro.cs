@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using Baklava;
+using BaklavaData;
+using GameSparks.Core;
+using GameSparks.Api.Responses;
+
+public class ProductIntro : MonoBehaviour
+{
+	public void Show()
+	{
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using Baklava;
+using BaklavaData;
+using GameSparks.Core;
+using GameSparks.Api.Responses;
+
+public class Scroller : MonoBehaviour
+{
+	public float contentHeight;
+
+	public void SetScroll(float scroll, bool animated)
+	{
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using Baklava;
+using BaklavaData;
+using GameSparks.Core;
+using GameSparks.Api.Responses;
+
+public class UIResources : MonoBehaviour
+{
+	public Sprite PowerUpIconForType(PowerUpType puType)
+	{
+		return default;
+	}
+}
