@@ -181,17 +181,11 @@ public static class Commands
 		sb.AppendLine("labels:");
 		foreach(TextMeshPro label in UnityEngine.Object.FindObjectsOfType<TextMeshPro>())
 		{
-			if(!string.IsNullOrEmpty(label.text))
-			{
-				sb.AppendLine("  " + label.transform.root.name + " > " + label.gameObject.name + ": " + label.text.Replace("\n", " / "));
-			}
+			AppendLabel(sb, label, label.text);
 		}
-		foreach(UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
+		foreach(UnityEngine.UI.Text label in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
 		{
-			if(!string.IsNullOrEmpty(text.text))
-			{
-				sb.AppendLine("  " + text.transform.root.name + " > " + text.gameObject.name + ": " + text.text.Replace("\n", " / "));
-			}
+			AppendLabel(sb, label, label.text);
 		}
 
 		Board board = (Board)UnityEngine.Object.FindObjectOfType(typeof(Board));
@@ -212,6 +206,19 @@ public static class Commands
 			}
 		}
 		return sb.ToString();
+	}
+
+	/// <summary>
+	/// Labels of a popup count only while it is on top; the others have left the screen or are
+	/// leaving it.
+	/// </summary>
+	static void AppendLabel(StringBuilder sb, Component label, string text)
+	{
+		BaklavaPopup popup = label.GetComponentInParent<BaklavaPopup>();
+		if(!string.IsNullOrEmpty(text) && (popup == null || popup.popupState == PopupState.OnScreenOnTop))
+		{
+			sb.AppendLine("  " + label.transform.root.name + " > " + label.gameObject.name + ": " + text.Replace("\n", " / "));
+		}
 	}
 
 	/// <summary>
