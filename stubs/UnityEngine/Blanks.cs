@@ -11,7 +11,8 @@ namespace UnityEngine
 	/// instance fields and the [SerializeField] ones declared in the game's types (types whose assembly
 	/// is not this stubs assembly). Sprite/AudioClip get blank assets, GameObject a blank child with a
 	/// SpriteRenderer, a Component type a blank child carrying it (filled the same way), arrays and
-	/// lists 7 of those (named field[0]..field[6]).
+	/// lists 7 of those (named field[0]..field[6]). A field of a game component type that the object or
+	/// a parent already carries points at that component instead (a back reference).
 	/// </summary>
 	internal static class Blanks
 	{
@@ -153,6 +154,16 @@ namespace UnityEngine
 			if (t == typeof(Transform)) return NewChild(owner, name).transform;
 			Type concrete = Concrete(t);
 			if (concrete == null) return null;
+			if (IsGameType(t))
+			{
+				// A field of a game type that the object or one of its parents already carries points at
+				// that one (a back reference, as in the prefab), instead of making a new child.
+				for (Transform p = owner.transform; p != null; p = p.parentInternal)
+				{
+					Component existing = p.gameObject.FindComponent(t);
+					if (existing != null) return existing;
+				}
+			}
 			return NewChild(owner, name).AddComponent(concrete);
 		}
 

@@ -141,13 +141,20 @@ namespace UnityEngine
 		internal static void Register(GameObject go) { objects.Add(go); }
 		internal static void RegisterBehaviour(MonoBehaviour mb) { behaviours.Add(mb); }
 
-		/// <summary>Live scene GameObjects (roots and children), in creation order.</summary>
+		/// <summary>Live scene GameObjects (roots and children), in creation order; objects with HideFlags.HideInHierarchy (and their children) are left out.</summary>
 		public static List<GameObject> AllObjects()
 		{
 			List<GameObject> list = new List<GameObject>();
 			foreach (GameObject go in objects)
-				if (!go.destroyed && !go.isAsset) list.Add(go);
+				if (!go.destroyed && !go.isAsset && !Hidden(go)) list.Add(go);
 			return list;
+		}
+
+		static bool Hidden(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parentInternal)
+				if ((t.gameObject.hideFlags & HideFlags.HideInHierarchy) != 0) return true;
+			return false;
 		}
 
 		/// <summary>Live scene root GameObjects, in creation order.</summary>
@@ -159,7 +166,13 @@ namespace UnityEngine
 			return list;
 		}
 
-		internal static List<GameObject> LiveObjects() { return AllObjects(); }
+		internal static List<GameObject> LiveObjects()
+		{
+			List<GameObject> list = new List<GameObject>();
+			foreach (GameObject go in objects)
+				if (!go.destroyed && !go.isAsset) list.Add(go);
+			return list;
+		}
 
 		/// <summary>Components (or GameObjects) of that type on live, active scene objects.</summary>
 		internal static List<Object> FindLive(Type type, bool firstOnly)
@@ -468,12 +481,25 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Marks the coroutine done and resumes at once the coroutines that were waiting for it.</summary>
+		static void Finish(Coroutine c)
+		{
+			c.done = true;
+			foreach (Coroutine w in routines.ToArray())
+			{
+				if (w.done || !ReferenceEquals(w.waitFor, c)) continue;
+				w.waitFor = null;
+				if (w.owner.destroyed || !w.owner.gameObject.activeInHierarchy) { w.Stop(); continue; }
+				Advance(w);
+			}
+		}
+
 		/// <summary>Runs the coroutine up to its next yield.</summary>
 		static void Advance(Coroutine c)
 		{
 			while (!c.done)
 			{
-				if (c.stack.Count == 0) { c.done = true; return; }
+				if (c.stack.Count == 0) { Finish(c); return; }
 				IEnumerator top = c.stack.Peek();
 				bool more;
 				try { more = top.MoveNext(); }
@@ -487,6 +513,7 @@ namespace UnityEngine
 				if (!more)
 				{
 					if (c.stack.Count > 0 && ReferenceEquals(c.stack.Peek(), top)) c.stack.Pop();
+					if (c.stack.Count == 0) { Finish(c); return; }
 					continue;
 				}
 				object y = top.Current;

@@ -17,6 +17,9 @@ namespace UnityEngine
 
 		public int GetInstanceID() { return instanceId; }
 
+		/// <summary>HideInHierarchy keeps a GameObject (and its children) out of Engine.AllObjects, e.g. a stand-in's runner.</summary>
+		public HideFlags hideFlags { get; set; }
+
 		/// <summary>A copy of a non-GameObject asset (Sprite, AudioClip, ...), as Instantiate makes.</summary>
 		internal Object CopyAsset()
 		{
