@@ -115,8 +115,11 @@ namespace UnityEngine
 
 		static void Write(string line)
 		{
-			Console.Out.WriteLine(line);
-			Engine.log.Add(line);
+			lock (Engine.log)
+			{
+				Console.Out.WriteLine(line);
+				Engine.log.Add(line);
+			}
 		}
 
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }

@@ -634,8 +634,8 @@ namespace UnityEngine
 			foreach (Coroutine c in routines) c.Stop();
 			routines.Clear();
 			pendingLoad = null;
-			scenes = new Dictionary<string, Action>();
-			log = new List<string>();
+			scenes.Clear();
+			lock (log) log.Clear();
 			currentTime = 0;
 			currentDelta = 0;
 			frameCount = 0;

@@ -14,12 +14,12 @@ namespace UnityEngine
 	internal static class Messages
 	{
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
 
 		/// <summary>wantParams: 0 = no parameter, 1 = one parameter, -1 = prefer none, else one.</summary>
 		internal static MethodInfo Find(Type type, string name, int wantParams)
 		{
-			string key = type.AssemblyQualifiedName + "|" + name + "|" + wantParams;
+			var key = (type, name, wantParams);
 			MethodInfo found;
 			lock (cache)
 				if (cache.TryGetValue(key, out found)) return found;
