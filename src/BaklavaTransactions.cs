@@ -14,5 +14,6 @@ public class BaklavaTransactions
 		NoProblem,
 		Now,
 		Impossible,
+		NeedsHardCoins, NeedsSoftCoins, // compile-only (ui), owner: data
 	}
 }

@@ -11,6 +11,7 @@ namespace Baklava
 {
 	public static class IAPS
 	{
+		public static string StarterPackId(int packNumber) { return default; } // compile-only (ui), owner: data
 		public static bool IsStarterPack(string productId)
 		{
 			return default;

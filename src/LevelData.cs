@@ -12,6 +12,7 @@ public class LevelData
 	public TugOfWarGoal tugGoal;
 
 	public int levelIndex;
+	public static int numLevels; // compile-only (ui), owner: board
 
 	public LevelData.LevelType levelType;
 

@@ -12,4 +12,5 @@ public class Piece : GameItem
 	public PieceType pieceType;
 
 	public int itemType;
+	public bool isCovered; // compile-only (ui), owner: board
 }

@@ -560,13 +560,14 @@ public class UIController : MonoBehaviour
 
 	void FriendsDialogAnswered(BaklavaMessageType messageType, FBResult result)
 	{
-		GSData answer = GSJson.From(result.Text) as GSData;
-		List<string> recipients = (answer != null) ? answer.GetStringList("to") : null;
-		if(recipients == null)
+		// A cancelled dialog answers without "to".
+		IDictionary<string, object> answer = GSJson.From(result.Text) as IDictionary<string, object>;
+		if(answer == null || !answer.ContainsKey("to"))
 		{
 			return;
 		}
 
+		List<object> recipients = (List<object>)answer["to"];
 		foreach(string recipient in recipients)
 		{
 			new LogEventRequest().SetEventKey("SendMessage").

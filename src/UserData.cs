@@ -10,6 +10,7 @@ using GameSparks.Api.Responses;
 public class UserData
 {
 	public static UserData current;
+	public int hardCoins, softCoins; public bool IsLevelUnlocked(int levelIndex) { return default; } public bool UseLifeForLevelStart() { return default; } public long SecondsTillLevelOpens(int levelIndex) { return default; } public int DailyBonusCodeToShow() { return default; } public BaklavaTransactions.TransactionPossibility BuyPowerUpWithHardCoin(PowerUpType puType, int hardCoinCost, Action<LogEventResponse> success, Action<LogEventResponse> fail) { return default; } // compile-only (ui), owner: data
 
 	public void IAPReceiptReceived(string receipt, PurchasableItem item)
 	{
