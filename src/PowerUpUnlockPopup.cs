@@ -14,6 +14,7 @@ public class PowerUpUnlockPopup : SmallBaklavaPopup
 	{
 		powerUpSpriteRenderer.sprite = controller.resources.PowerUpIconForType(puType);
 		nameLocalizer.UpdateStringKey(TextResources.PluralPowerUpNameTerm(puType));
+		common.SetTitleTerm("POWERUP/UNLOCKED");
 	}
 
 	void OKButtonPressed()
@@ -23,7 +24,7 @@ public class PowerUpUnlockPopup : SmallBaklavaPopup
 
 	protected override void ConfigureCommon()
 	{
-		common.DisplayTitle(false);
+		common.DisplayTitle(true);
 		common.DisplayCloseButton(false);
 		common.DisplayStars(false);
 		common.DisplayFacebook(false);

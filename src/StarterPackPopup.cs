@@ -15,7 +15,7 @@ public class StarterPackPopup : SmallBaklavaPopup
 	public void ConfigureForPack(int aPackNumber)
 	{
 		packNumber = aPackNumber;
-		common.SetTitleText("Starter Pack " + packNumber);
+		common.SetTitleTerm("STARTERPACK/TITLE");
 
 		// The price is known only once billing is ready.
 		PurchasableItem item = Unibiller.GetPurchasableItemById(IAPS.StarterPackId(packNumber));

@@ -287,7 +287,7 @@ public class UIController : MonoBehaviour
 		if(secondsLeft > 0)
 		{
 			string timeLeft = string.Format("{0}:{1:00}:{2:00}", secondsLeft / 3600, (secondsLeft / 60) % 60, secondsLeft % 60);
-			ShowWarningPopup(null, "Road block", "This level opens in " + timeLeft);
+			ShowWarningPopup(null, "ROADBLOCK/TITLE", string.Format(I2.Loc.LocalizationManager.GetTermTranslation("ROADBLOCK/MESSAGE"), timeLeft));
 			return;
 		}
 
@@ -513,12 +513,13 @@ public class UIController : MonoBehaviour
 		}
 		else if(possibility == BaklavaTransactions.TransactionPossibility.NeedsSoftCoins)
 		{
-			ShowWarningPopup(null, "Not enough coins", "Win levels to earn more coins");
+			ShowWarningPopup(null, "WARNING/TITLE", "STORE/NOT_ENOUGH_SOFT");
 		}
 	}
 
 	/// <summary>
-	/// exitAction runs once the popup has left the screen; it may be null.
+	/// Title and message may be terms or plain text. exitAction runs once the popup has left the
+	/// screen; it may be null.
 	/// </summary>
 	public void ShowWarningPopup(Action exitAction, string title, string message)
 	{
