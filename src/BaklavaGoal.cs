@@ -1,61 +1,51 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// One order of a goals level: what it takes (goalType, and itemType for pieces) and how many
+/// are still needed.
+/// </summary>
 public class BaklavaGoal
 {
-	public BaklavaGoal Clone()
-	{
-		return default;
-	}
-
-	public bool ShouldAddCookie()
-	{
-		return default;
-	}
-
-	public int itemsToCollect;
-
-	public bool AcceptsTile(Tile tile)
-	{
-		return default;
-	}
-
-	public void DidCollect()
-	{
-	}
-
-	public bool AcceptsPiece(Piece piece)
-	{
-		return default;
-	}
-
-	public bool AcceptsToast(GameObject toast)
-	{
-		return default;
-	}
-
-	public bool AcceptsBottle(Bottle bottle)
-	{
-		return default;
-	}
-
-	public bool AcceptsSlice(PizzaSlice slice)
-	{
-		return default;
-	}
-
 	public GoalType goalType;
+	public int itemType = -1;
+	public int itemsToCollect;
+	public int orderID;
 
-	public bool IsComplete()
-	{
-		return default;
+	public BaklavaGoal Clone() {
+		return (BaklavaGoal)MemberwiseClone();
 	}
 
-	public int orderID;
+	public void DidCollect() {
+		itemsToCollect--;
+	}
+
+	public bool IsComplete() {
+		return itemsToCollect <= 0;
+	}
+
+	public bool ShouldAddCookie() {
+		return goalType == GoalType.CookieDrop && itemsToCollect > 0;
+	}
+
+	// Products count as their item type
+	public virtual bool AcceptsPiece(Piece piece) {
+		bool isItem = piece.pieceType == PieceType.ItemPiece || piece.pieceType == PieceType.ProductPiece;
+		return (goalType == GoalType.PieceCollect || goalType == GoalType.ToGoCollect) && isItem && piece.itemType == itemType;
+	}
+
+	public bool AcceptsTile(Tile tile) {
+		return goalType == GoalType.ClearTiles && tile.tileType == TileType.Tortilla;
+	}
+
+	public bool AcceptsToast(GameObject toast) {
+		return goalType == GoalType.Toasts;
+	}
+
+	public bool AcceptsBottle(Bottle bottle) {
+		return goalType == GoalType.Bottles;
+	}
+
+	public bool AcceptsSlice(PizzaSlice slice) {
+		return goalType == GoalType.PizzaSliceCollect;
+	}
 }

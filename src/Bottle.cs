@@ -1,12 +1,7 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
-public class Bottle
+/// <summary>
+/// A collectable bottle; no level of this board drops one.
+/// </summary>
+public class Bottle : GameItem
 {
 }

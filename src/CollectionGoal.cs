@@ -1,13 +1,13 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// A goal that collects a number of one kind of thing; every goal of Levels.xml is one.
+/// </summary>
 public class CollectionGoal : BaklavaGoal
 {
-	public object descriptor;
+	/// <summary>
+	/// What to collect, for the upcoming order's icon: the goal itself (goalType and itemType).
+	/// </summary>
+	public object descriptor {
+		get { return this; }
+	}
 }

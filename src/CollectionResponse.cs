@@ -1,21 +1,12 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// The panel's answer for a cleared item: whether it is collected, where it flies and who to
+/// call on arrival.
+/// </summary>
 public class CollectionResponse
 {
-	public CollectionResponse()
-	{
-	}
-
 	public bool collected;
-
 	public Vector3 collectionTarget;
-
 	public PieceCollected CollectedCallback;
 }

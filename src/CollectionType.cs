@@ -1,16 +1,12 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
 namespace Baklava
 {
+	/// <summary>
+	/// Why a piece was cleared.
+	/// </summary>
 	public enum CollectionType
 	{
+		Match,
 		SuperItem,
 		PowerUp,
 		ProductExplosion,

@@ -1,12 +1,8 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// Anything on the board that can be collected; CollectionComplete is called when it arrives.
+/// </summary>
 public class GameItem : MonoBehaviour
 {
 	public PieceCollected CollectionComplete;

@@ -1,12 +1,7 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// A piece of an item type; a product piece is one too and counts as its item type.
+/// </summary>
 public class ItemPiece : Piece
 {
 }

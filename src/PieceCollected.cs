@@ -1,10 +1,2 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
 public delegate void PieceCollected(GameItem item);

@@ -1,15 +1,11 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// A tile of a level: its kind, its layers and its cell.
+/// </summary>
 public class TileDescriptor
 {
 	public TileType tileType;
-
 	public int numLayers;
+	public int row;
+	public int col;
 }

@@ -1,13 +1,9 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
-public class ToGoGoal : BaklavaGoal
+/// <summary>
+/// A to-go order: takes pieces of its item type like a piece order; a dynamic one has its own
+/// level-start icon.
+/// </summary>
+public class ToGoGoal : CollectionGoal
 {
 	public bool isDynamic;
 }

@@ -1,17 +1,11 @@
-using System;
 using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// The boss of a tug-of-war level, the item types it wants and the pull that makes it happy.
+/// </summary>
 public class TugOfWarGoal
 {
 	public BossType bossType;
-
 	public List<int> goodItems;
-
 	public float normalizer;
 }

@@ -1,15 +1,14 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
+using Holoville.HOTween;
 
 public static class TweenUtils
 {
-	public static void Fade(SpriteRenderer renderer, float toAlpha, float duration)
-	{
+	/// <summary>
+	/// Fades the renderer's colour to the given alpha over duration seconds.
+	/// </summary>
+	public static void Fade(SpriteRenderer renderer, float toAlpha, float duration) {
+		Color color = renderer.color;
+		color.a = toAlpha;
+		HOTween.To(renderer, duration, new TweenParms().Prop("color", color));
 	}
 }

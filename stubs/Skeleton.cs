@@ -12,6 +12,7 @@ public class Application {
 }
 public class Camera : Behaviour {
 	public float orthographicSize { get; set; }
+	public static Camera main { get; set; }
 	public Vector3 ScreenToWorldPoint(Vector3 position) { return default; }
 	public Vector3 WorldToScreenPoint(Vector3 position) { return default; }
 }
@@ -19,6 +20,7 @@ public class Canvas : Behaviour {
 	public Camera worldCamera { get; set; }
 }
 public struct Color {
+	public float a;
 	public static Color white { get; set; }
 	public Color(float r, float g, float b, float a) { }
 }
@@ -39,11 +41,14 @@ public class GameObject : Object {
 	public bool activeSelf { get; set; }
 	public int layer { get; set; }
 	public GameObject() { }
+	public GameObject(string name) { }
 }
 public class Mathf {
 	public static int Min(int a, int b) { return default; }
 	public static float Max(float a, float b) { return default; }
 	public static int Max(int a, int b) { return default; }
+	public static int RoundToInt(float f) { return default; }
+	public static int Abs(int value) { return default; }
 }
 public class MonoBehaviour : Behaviour {
 	public void Invoke(string methodName, float time) { }
@@ -55,6 +60,12 @@ public class PlayerPrefs {
 	public static void Save() { }
 	public static bool HasKey(string key) { return default; }
 	public static int GetInt(string key) { return default; }
+}
+public class Input {
+	public static Vector3 mousePosition { get; set; }
+	public static bool GetMouseButtonDown(int button) { return default; }
+	public static bool GetMouseButton(int button) { return default; }
+	public static bool GetMouseButtonUp(int button) { return default; }
 }
 public class Random {
 	public static int Range(int min, int max) { return default; }
@@ -110,6 +121,9 @@ public struct Vector3 {
 	public static Vector3 operator *(float d, Vector3 a) { return default; }
 	public static Vector3 operator -(Vector3 a) { return default; }
 	public static Vector3 operator *(Vector3 a, float d) { return default; }
+	public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta) { return default; }
+	public static bool operator ==(Vector3 a, Vector3 b) { return default; }
+	public static bool operator !=(Vector3 a, Vector3 b) { return default; }
 }
 public class WaitForSeconds {
 	public WaitForSeconds(float seconds) { }
