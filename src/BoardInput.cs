@@ -39,7 +39,7 @@ public class BoardInput : MonoBehaviour
 				pathSpoiled = false;
 				EventManager.MoveInputStarted();
 			}
-		} else if (chain != null && Input.GetMouseButton(0) && onBoard && !pathSpoiled) {
+		} else if (chain != null && (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0)) && onBoard && !pathSpoiled) {
 			ExtendChain(board.PieceAt(row, col), row, col);
 		}
 
