@@ -1,4 +1,3 @@
-
 /// <summary>
 /// A collectable bottle; no level of this board drops one.
 /// </summary>

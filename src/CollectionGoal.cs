@@ -1,4 +1,3 @@
-
 /// <summary>
 /// A goal that collects a number of one kind of thing; every goal of Levels.xml is one.
 /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml;
 using System.Collections.Generic;
-using UnityEngine;
 using Baklava;
 
 /// <summary>

@@ -1,2 +1,1 @@
-
 public delegate void PieceCollected(GameItem item);

@@ -1,4 +1,3 @@
-
 /// <summary>
 /// A tile of a level: its kind, its layers and its cell.
 /// </summary>
