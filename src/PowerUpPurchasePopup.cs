@@ -41,12 +41,12 @@ public class PowerUpPurchasePopup : SmallBaklavaPopup
 	}
 
 	/// <summary>
-	/// The level-start popup below refreshes its power-up buttons on OnUserDataUpdated.
+	/// UserData has raised OnUserDataUpdated by now, so the level-start popup below shows the new
+	/// count.
 	/// </summary>
 	void PurchaseSuccess(GameSparks.Api.Responses.LogEventResponse response)
 	{
 		UIController.shared.EndWait();
-		EventManager.UserDataUpdated();
 		controller.DismissBaklavaPopup(this);
 	}
 
