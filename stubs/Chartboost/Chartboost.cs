@@ -12,8 +12,6 @@ namespace ChartboostSDK
 		CBLocation(string name) { this.name = name; }
 		public override string ToString() { return name; }
 
-		public static readonly CBLocation Default = new CBLocation("Default");
-		public static readonly CBLocation Startup = new CBLocation("Startup");
 		// The game's own locations, added to its copy of the SDK.
 		public static readonly CBLocation MapScene = new CBLocation("MapScene");
 		public static readonly CBLocation PauseMenuRestart = new CBLocation("PauseMenuRestart");
@@ -25,7 +23,7 @@ namespace ChartboostSDK
 	public static class Chartboost
 	{
 		static readonly HashSet<CBLocation> cached = new HashSet<CBLocation>();
-		static ChartboostRunner runner;
+		static Runner runner;
 
 		// Every interstitial shown, in order, for tests.
 		public static readonly List<CBLocation> Shown = new List<CBLocation>();
@@ -33,12 +31,11 @@ namespace ChartboostSDK
 		public static bool ShouldPauseClickForConfirmation { get; private set; }
 
 		public static event Action<CBLocation> didCacheInterstitial;
-		public static event Action<CBLocation> didDisplayInterstitial;
 
 		public static void cacheInterstitial(CBLocation location)
 		{
 			Debug.Log("Chartboost: cache interstitial " + location);
-			Later(() => {
+			Runner.Later(ref runner, "ChartboostRunner", () => {
 				cached.Add(location);
 				if (didCacheInterstitial != null) didCacheInterstitial(location);
 			});
@@ -48,10 +45,8 @@ namespace ChartboostSDK
 
 		public static void showInterstitial(CBLocation location)
 		{
-			Debug.Log("Chartboost: show interstitial " + location + (cached.Contains(location) ? "" : " (not cached)"));
-			cached.Remove(location);
+			Debug.Log("Chartboost: show interstitial " + location + (cached.Remove(location) ? "" : " (not cached)"));
 			Shown.Add(location);
-			if (didDisplayInterstitial != null) didDisplayInterstitial(location);
 			// The SDK fetches the next one by itself when told to.
 			if (AutoCacheAds) cacheInterstitial(location);
 		}
@@ -76,40 +71,7 @@ namespace ChartboostSDK
 			AutoCacheAds = false;
 			ShouldPauseClickForConfirmation = false;
 			didCacheInterstitial = null;
-			didDisplayInterstitial = null;
-			if (runner != null) UnityEngine.Object.Destroy(runner.gameObject);
-			runner = null;
-		}
-
-		static void Later(Action action)
-		{
-			if (runner == null)
-			{
-				GameObject go = new GameObject("ChartboostRunner");
-				go.hideFlags = HideFlags.HideInHierarchy;
-				UnityEngine.Object.DontDestroyOnLoad(go);
-				runner = go.AddComponent<ChartboostRunner>();
-			}
-			runner.Later(action);
-		}
-	}
-
-	// Hidden object that delivers Chartboost's answers one frame after the call.
-	internal class ChartboostRunner : MonoBehaviour
-	{
-		readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
-
-		internal void Later(Action action) { queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action)); }
-
-		void Update()
-		{
-			List<KeyValuePair<int, Action>> due = queue.FindAll(kv => kv.Key < Time.frameCount);
-			queue.RemoveAll(kv => kv.Key < Time.frameCount);
-			foreach (KeyValuePair<int, Action> kv in due)
-			{
-				try { kv.Value(); }
-				catch (Exception e) { Debug.LogException(e); }
-			}
+			Runner.Drop(ref runner);
 		}
 	}
 }

@@ -54,15 +54,7 @@ namespace Analytics
 			Debug.Log("Flurry: start session " + ApiKey);
 		}
 
-		public void EndSession()
-		{
-			SessionStarted = false;
-			Debug.Log("Flurry: end session");
-		}
-
-		public void LogEvent(string eventName) { LogEvent(eventName, null); }
-
-		public void LogEvent(string eventName, Dictionary<string, string> parameters)
+		public void LogEvent(string eventName, Dictionary<string, string> parameters = null)
 		{
 			StringBuilder sb = new StringBuilder(eventName);
 			if (parameters != null)

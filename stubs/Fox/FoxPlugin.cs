@@ -3,13 +3,12 @@
 // OnRegisteredForRemoteNotifications with a push id for this device.
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
-using System.Text;
+using System.Globalization;
 using UnityEngine;
 
 public static class FoxPlugin
 {
-	static FoxRunner runner;
+	static Runner runner;
 
 	public static int SessionsStarted { get; private set; }
 	public static readonly List<string> Conversions = new List<string>();
@@ -36,7 +35,7 @@ public static class FoxPlugin
 
 	public static void sendEventPurchase(string eventName, string action, string label, string orderId, string sku, string itemName, double price, int quantity, string currency)
 	{
-		string line = eventName + " " + sku + " " + itemName + " " + price.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + quantity + " " + currency;
+		string line = eventName + " " + sku + " " + itemName + " " + price.ToString(CultureInfo.InvariantCulture) + " " + quantity + " " + currency;
 		PurchaseEvents.Add(line);
 		Debug.Log("Fox: purchase event " + line);
 	}
@@ -45,15 +44,8 @@ public static class FoxPlugin
 	{
 		PushSenderIds.Add(senderId);
 		Debug.Log("Fox: register for remote notifications, sender " + senderId);
-		if (runner == null)
-		{
-			GameObject go = new GameObject("FoxRunner");
-			go.hideFlags = HideFlags.HideInHierarchy;
-			UnityEngine.Object.DontDestroyOnLoad(go);
-			runner = go.AddComponent<FoxRunner>();
-		}
-		runner.Later(() => {
-			string pushId = "push-" + Hash(SystemInfo.deviceUniqueIdentifier);
+		Runner.Later(ref runner, "FoxRunner", () => {
+			string pushId = "push-" + Runner.Hash(SystemInfo.deviceUniqueIdentifier);
 			Debug.Log("Fox: registered for remote notifications, push id " + pushId);
 			if (OnRegisteredForRemoteNotifications != null) OnRegisteredForRemoteNotifications(pushId);
 		});
@@ -65,37 +57,6 @@ public static class FoxPlugin
 		SessionsStarted = 0;
 		Conversions.Clear(); Ltvs.Clear(); Parameters.Clear(); PurchaseEvents.Clear(); PushSenderIds.Clear();
 		OnRegisteredForRemoteNotifications = null;
-		if (runner != null) UnityEngine.Object.Destroy(runner.gameObject);
-		runner = null;
-	}
-
-	static string Hash(string text)
-	{
-		using (SHA256 sha = SHA256.Create())
-		{
-			byte[] h = sha.ComputeHash(Encoding.UTF8.GetBytes(text ?? ""));
-			StringBuilder sb = new StringBuilder();
-			for (int i = 0; i < 6; i++) sb.Append(h[i].ToString("x2"));
-			return sb.ToString();
-		}
-	}
-}
-
-// Hidden object that delivers the push registration one frame after the call.
-internal class FoxRunner : MonoBehaviour
-{
-	readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
-
-	internal void Later(Action action) { queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action)); }
-
-	void Update()
-	{
-		List<KeyValuePair<int, Action>> due = queue.FindAll(kv => kv.Key < Time.frameCount);
-		queue.RemoveAll(kv => kv.Key < Time.frameCount);
-		foreach (KeyValuePair<int, Action> kv in due)
-		{
-			try { kv.Value(); }
-			catch (Exception e) { Debug.LogException(e); }
-		}
+		Runner.Drop(ref runner);
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the GameSparks SDK's data classes (GameSparks.Core.GSData / GSRequestData): a thin
 // wrapper over a Dictionary<string, object>. Nested objects are GSData (or plain dictionaries),
-// lists are List<object> (or typed lists), whole numbers long, other numbers double.
+// lists are List<object>, whole numbers long, other numbers double.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,10 +15,7 @@ namespace GameSparks.Core
 		protected readonly Dictionary<string, object> _data;
 
 		public GSData() { _data = new Dictionary<string, object>(); }
-		public GSData(IDictionary<string, object> data)
-		{
-			_data = data == null ? new Dictionary<string, object>() : new Dictionary<string, object>(data);
-		}
+		public GSData(IDictionary<string, object> data) { _data = new Dictionary<string, object>(data); }
 
 		public IDictionary<string, object> BaseData { get { return _data; } }
 		public string JSON { get { return GSJson.Write(this); } }
@@ -29,80 +26,25 @@ namespace GameSparks.Core
 		public object Get(string name)
 		{
 			object value;
-			return name != null && _data.TryGetValue(name, out value) ? value : null;
+			return _data.TryGetValue(name, out value) ? value : null;
 		}
 
-		public string GetString(string name) { object v = Get(name); return v as string; }
+		public string GetString(string name) { return Get(name) as string; }
 
 		public long? GetNumber(string name)
 		{
 			object v = Get(name);
-			if (v == null || v is bool || v is string) return null;
-			try { return Convert.ToInt64(v, CultureInfo.InvariantCulture); } catch (Exception) { return null; }
+			return v is long || v is int || v is double || v is float ? Convert.ToInt64(v, CultureInfo.InvariantCulture) : null;
 		}
 
-		public int? GetInt(string name)
+		public int? GetInt(string name) { return (int?)GetNumber(name); }
+
+		public bool? GetBoolean(string name) { return Get(name) as bool?; }
+
+		public GSData GetObject(string name)
 		{
-			long? n = GetNumber(name);
-			return n.HasValue ? (int?)(int)n.Value : null;
-		}
-
-		public float? GetFloat(string name)
-		{
-			double? d = GetDouble(name);
-			return d.HasValue ? (float?)(float)d.Value : null;
-		}
-
-		public double? GetDouble(string name)
-		{
-			object v = Get(name);
-			if (v == null || v is bool || v is string) return null;
-			try { return Convert.ToDouble(v, CultureInfo.InvariantCulture); } catch (Exception) { return null; }
-		}
-
-		public bool? GetBoolean(string name) { object v = Get(name); return v is bool ? (bool?)(bool)v : null; }
-
-		public GSData GetObject(string name) { return AsData(Get(name)); }
-
-		public DateTime? GetDate(string name)
-		{
-			DateTime d;
-			string s = GetString(name);
-			return s != null && DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out d) ? (DateTime?)d : null;
-		}
-
-		public List<GSData> GetObjectList(string name)
-		{
-			IEnumerable list = Get(name) as IEnumerable;
-			if (list == null || list is string) return null;
-			List<GSData> result = new List<GSData>();
-			foreach (object o in list) result.Add(AsData(o));
-			return result;
-		}
-
-		public List<string> GetStringList(string name)
-		{
-			IEnumerable list = Get(name) as IEnumerable;
-			if (list == null || list is string) return null;
-			List<string> result = new List<string>();
-			foreach (object o in list) result.Add(o == null ? null : Convert.ToString(o, CultureInfo.InvariantCulture));
-			return result;
-		}
-
-		public List<long> GetNumberList(string name)
-		{
-			IEnumerable list = Get(name) as IEnumerable;
-			if (list == null || list is string) return null;
-			List<long> result = new List<long>();
-			foreach (object o in list) result.Add(Convert.ToInt64(o, CultureInfo.InvariantCulture));
-			return result;
-		}
-
-		internal static GSData AsData(object o)
-		{
-			if (o is GSData) return (GSData)o;
-			if (o is IDictionary<string, object>) return new GSData((IDictionary<string, object>)o);
-			return null;
+			object o = Get(name);
+			return o is IDictionary<string, object> d ? new GSData(d) : o as GSData;
 		}
 	}
 
@@ -110,20 +52,11 @@ namespace GameSparks.Core
 	{
 		public GSRequestData() { }
 		public GSRequestData(IDictionary<string, object> data) : base(data) { }
-		public GSRequestData(GSData data) : base(data == null ? null : data.BaseData) { }
 
 		public GSRequestData Add(string paramName, object value) { _data[paramName] = value; return this; }
 		public GSRequestData AddString(string paramName, string value) { return Add(paramName, value); }
 		public GSRequestData AddNumber(string paramName, long value) { return Add(paramName, value); }
-		public GSRequestData AddNumber(string paramName, double value) { return Add(paramName, value); }
-		public GSRequestData AddBoolean(string paramName, bool value) { return Add(paramName, value); }
-		public GSRequestData AddDate(string paramName, DateTime value) { return Add(paramName, value.ToString("o", CultureInfo.InvariantCulture)); }
 		public GSRequestData AddObject(string paramName, GSData value) { return Add(paramName, value); }
-		public GSRequestData AddObjectList(string paramName, List<GSData> value) { return Add(paramName, value); }
-		public GSRequestData AddStringList(string paramName, List<string> value) { return Add(paramName, value); }
-		public GSRequestData AddNumberList(string paramName, List<long> value) { return Add(paramName, value); }
-		public GSRequestData AddNumberList(string paramName, List<double> value) { return Add(paramName, value); }
-		public GSRequestData AddNumberList(string paramName, List<int> value) { return Add(paramName, value); }
 	}
 
 	// JSON in and out for the stand-in (System.Text.Json underneath).
@@ -168,37 +101,28 @@ namespace GameSparks.Core
 		static void Write(StringBuilder sb, object v)
 		{
 			if (v is GSData) v = ((GSData)v).BaseData;
-			if (v == null) sb.Append("null");
-			else if (v is string) sb.Append(JsonSerializer.Serialize((string)v));
-			else if (v is bool) sb.Append((bool)v ? "true" : "false");
-			else if (v is IDictionary<string, object>)
+			if (v is IDictionary<string, object> d)
 			{
 				sb.Append('{');
-				bool first = true;
-				foreach (KeyValuePair<string, object> kv in (IDictionary<string, object>)v)
+				foreach (KeyValuePair<string, object> kv in d)
 				{
-					if (!first) sb.Append(',');
-					first = false;
+					if (sb[sb.Length - 1] != '{') sb.Append(',');
 					sb.Append(JsonSerializer.Serialize(kv.Key)).Append(':');
 					Write(sb, kv.Value);
 				}
 				sb.Append('}');
 			}
-			else if (v is IEnumerable)
+			else if (v is IList list)
 			{
 				sb.Append('[');
-				bool first = true;
-				foreach (object o in (IEnumerable)v)
+				for (int i = 0; i < list.Count; i++)
 				{
-					if (!first) sb.Append(',');
-					first = false;
-					Write(sb, o);
+					if (i > 0) sb.Append(',');
+					Write(sb, list[i]);
 				}
 				sb.Append(']');
 			}
-			else if (v is double || v is float) sb.Append(System.Convert.ToDouble(v).ToString("R", CultureInfo.InvariantCulture));
-			else if (v is IConvertible && !(v is char)) sb.Append(System.Convert.ToString(v, CultureInfo.InvariantCulture));
-			else sb.Append(JsonSerializer.Serialize(v.ToString()));
+			else sb.Append(JsonSerializer.Serialize(v));
 		}
 	}
 }

@@ -8,20 +8,11 @@ namespace GameSparks.Core
 {
 	public class GSTypedResponse
 	{
-		GSData _response = new GSData();
-
-		public GSTypedResponse() { }
-		public GSTypedResponse(GSData data) { SetBaseData(data); }
-
-		// Used by the stand-in to fill a response of any type it creates with Activator.
-		internal void SetBaseData(GSData data) { _response = data ?? new GSData(); }
-
-		public GSData BaseData { get { return _response; } }
-		public string JSONString { get { return _response.JSON; } }
-		public bool HasErrors { get { return _response.ContainsKey("error"); } }
-		public GSData Errors { get { return _response.GetObject("error"); } }
-		public GSData ScriptData { get { return _response.GetObject("scriptData"); } }
-		public string RequestId { get { return _response.GetString("requestId"); } }
+		public GSData BaseData { get; internal set; } = new GSData();
+		public string JSONString { get { return BaseData.JSON; } }
+		public bool HasErrors { get { return BaseData.ContainsKey("error"); } }
+		public GSData Errors { get { return BaseData.GetObject("error"); } }
+		public GSData ScriptData { get { return BaseData.GetObject("scriptData"); } }
 	}
 }
 
@@ -35,24 +26,11 @@ namespace GameSparks.Api.Responses
 {
 	public class AuthenticationResponse : GSTypedResponse
 	{
-		public AuthenticationResponse() { }
-		public AuthenticationResponse(GSData data) : base(data) { }
 		public string UserId { get { return BaseData.GetString("userId"); } }
 		public string AuthToken { get { return BaseData.GetString("authToken"); } }
-		public string DisplayName { get { return BaseData.GetString("displayName"); } }
-		public bool? NewPlayer { get { return BaseData.GetBoolean("newPlayer"); } }
 	}
 
-	public class LogEventResponse : GSTypedResponse
-	{
-		public LogEventResponse() { }
-		public LogEventResponse(GSData data) : base(data) { }
-	}
+	public class LogEventResponse : GSTypedResponse { }
 
-	public class PushRegistrationResponse : GSTypedResponse
-	{
-		public PushRegistrationResponse() { }
-		public PushRegistrationResponse(GSData data) : base(data) { }
-		public string RegistrationId { get { return BaseData.GetString("registrationId"); } }
-	}
+	public class PushRegistrationResponse : GSTypedResponse { }
 }

@@ -13,31 +13,17 @@ public enum UnibillState { SUCCESS, SUCCESS_WITH_ERRORS, CRITICAL_ERROR }
 
 public class PurchasableItem
 {
-	public PurchasableItem(string id, string name, string description, decimal price, string currency)
-	{
-		Id = id; this.name = name; this.description = description;
-		priceInLocalCurrency = price; isoCurrencySymbol = currency;
-	}
-
-	public string Id { get; private set; }
-	public string name { get; private set; }
-	public string description { get; private set; }
-	public decimal priceInLocalCurrency { get; private set; }
-	public string isoCurrencySymbol { get; private set; }
-	public string localizedTitle { get { return name; } }
-	public string localizedDescription { get { return description; } }
+	public string Id { get; internal set; }
+	public string name { get; internal set; }
+	public string description { get; internal set; }
+	public decimal priceInLocalCurrency { get; internal set; }
+	public string isoCurrencySymbol { get; internal set; }
 	public string localizedPriceString
 	{
 		get
 		{
 			string amount = priceInLocalCurrency.ToString("0.00", CultureInfo.InvariantCulture);
-			switch (isoCurrencySymbol)
-			{
-				case "USD": return "$" + amount;
-				case "EUR": return "€" + amount;
-				case "GBP": return "£" + amount;
-				default: return amount + " " + isoCurrencySymbol;
-			}
+			return isoCurrencySymbol == "USD" ? "$" + amount : isoCurrencySymbol == "EUR" ? "€" + amount : amount + " " + isoCurrencySymbol;
 		}
 	}
 	public override string ToString() { return Id; }
@@ -45,9 +31,8 @@ public class PurchasableItem
 
 public class PurchaseEvent
 {
-	public PurchaseEvent(PurchasableItem purchasedItem, string receipt) { PurchasedItem = purchasedItem; Receipt = receipt; }
-	public PurchasableItem PurchasedItem { get; private set; }
-	public string Receipt { get; private set; }
+	public PurchasableItem PurchasedItem { get; internal set; }
+	public string Receipt { get; internal set; }
 }
 
 public static class Unibiller
@@ -56,7 +41,7 @@ public static class Unibiller
 	static Dictionary<string, int> purchaseCounts = new Dictionary<string, int>();
 	static int paidPurchasesAllowed;
 	static int transactionCount;
-	static UnibillRunner runner;
+	static Runner runner;
 
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<bool> onTransactionsRestored;
@@ -65,83 +50,56 @@ public static class Unibiller
 	public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
 	public static event Action<PurchasableItem> onPurchaseDeferred;
 
-	// Where the catalogue is read from.
-	public static string InventoryPath = Path.Combine(AppContext.BaseDirectory, "Resources", "unibillInventory.json");
-
 	public static bool Initialised { get; private set; }
-	public static PurchasableItem[] AllPurchasableItems { get { return items.ToArray(); } }
 
 	public static void Initialise()
 	{
 		Debug.Log("Unibill: Initialise");
-		Later(() => {
-			UnibillState state;
-			try
-			{
-				items = ReadInventory(File.ReadAllText(InventoryPath));
-				Initialised = true;
-				state = UnibillState.SUCCESS;
-			}
-			catch (Exception e)
-			{
-				Debug.LogError("Unibill: can't read the catalogue " + InventoryPath + ": " + e.Message);
-				state = UnibillState.CRITICAL_ERROR;
-			}
-			Debug.Log("Unibill: biller ready " + state + ", " + items.Count + " items");
-			if (onBillerReady != null) onBillerReady(state);
+		Runner.Later(ref runner, "UnibillRunner", () => {
+			// {"items":[{"id":..., "name":..., "description":..., "price":0.99, "currency":"USD"}, ...]}
+			items = new List<PurchasableItem>();
+			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "unibillInventory.json"))))
+				foreach (JsonElement e in doc.RootElement.GetProperty("items").EnumerateArray())
+					items.Add(new PurchasableItem {
+						Id = e.GetProperty("id").GetString(), name = e.GetProperty("name").GetString(), description = e.GetProperty("description").GetString(),
+						priceInLocalCurrency = e.GetProperty("price").GetDecimal(), isoCurrencySymbol = e.GetProperty("currency").GetString() });
+			Initialised = true;
+			Debug.Log("Unibill: biller ready, " + items.Count + " items");
+			if (onBillerReady != null) onBillerReady(UnibillState.SUCCESS);
 		});
 	}
 
-	public static PurchasableItem GetPurchasableItemById(string id)
-	{
-		foreach (PurchasableItem item in items) if (item.Id == id) return item;
-		return null;
-	}
+	public static PurchasableItem GetPurchasableItemById(string id) { return items.Find(item => item.Id == id); }
 
 	public static void initiatePurchase(string purchasableId, string developerPayload = "")
 	{
 		PurchasableItem item = GetPurchasableItemById(purchasableId);
 		if (item == null)
 		{
-			Debug.LogError("Unibill: unknown product " + purchasableId + (Initialised ? "" : " (not initialised)"));
+			Debug.LogError("Unibill: unknown product " + purchasableId);
 			return;
 		}
-		initiatePurchase(item, developerPayload);
-	}
-
-	public static void initiatePurchase(PurchasableItem purchasable, string developerPayload = "")
-	{
 		bool paid = paidPurchasesAllowed > 0;
 		if (paid) paidPurchasesAllowed--;
-		Debug.Log("Unibill: purchase " + purchasable.Id + " " + purchasable.localizedPriceString);
-		Later(() => {
+		Debug.Log("Unibill: purchase " + item.Id + " " + item.localizedPriceString);
+		Runner.Later(ref runner, "UnibillRunner", () => {
 			if (!paid)
 			{
-				Debug.Log("Unibill: purchase " + purchasable.Id + " -> failed (not paid)");
-				if (onPurchaseFailed != null) onPurchaseFailed(purchasable);
+				Debug.Log("Unibill: purchase " + item.Id + " -> failed (not paid)");
+				if (onPurchaseFailed != null) onPurchaseFailed(item);
 				return;
 			}
-			transactionCount++;
-			int count;
-			purchaseCounts.TryGetValue(purchasable.Id, out count);
-			purchaseCounts[purchasable.Id] = count + 1;
-			string receipt = "{\"store\":\"StandIn\",\"productId\":\"" + purchasable.Id + "\",\"transactionId\":\"T" + transactionCount.ToString("D6") + "\"}";
-			Debug.Log("Unibill: purchase " + purchasable.Id + " -> paid, receipt " + receipt);
-			if (onPurchaseCompleteEvent != null) onPurchaseCompleteEvent(new PurchaseEvent(purchasable, receipt));
+			purchaseCounts[item.Id] = GetPurchaseCount(item) + 1;
+			string receipt = "{\"store\":\"StandIn\",\"productId\":\"" + item.Id + "\",\"transactionId\":\"T" + (++transactionCount).ToString("D6") + "\"}";
+			Debug.Log("Unibill: purchase " + item.Id + " -> paid, receipt " + receipt);
+			if (onPurchaseCompleteEvent != null) onPurchaseCompleteEvent(new PurchaseEvent { PurchasedItem = item, Receipt = receipt });
 		});
 	}
 
-	public static int GetPurchaseCount(PurchasableItem item) { return item == null ? 0 : GetPurchaseCount(item.Id); }
-	public static int GetPurchaseCount(string id)
+	public static int GetPurchaseCount(PurchasableItem item)
 	{
 		int count;
-		return id != null && purchaseCounts.TryGetValue(id, out count) ? count : 0;
-	}
-
-	public static void restoreTransactions()
-	{
-		Debug.Log("Unibill: restore transactions");
-		Later(() => { if (onTransactionsRestored != null) onTransactionsRestored(true); });
+		return purchaseCounts.TryGetValue(item.Id, out count) ? count : 0;
 	}
 
 	// Only for tests: the next purchase is answered paid. The game and the host never call this.
@@ -157,57 +115,6 @@ public static class Unibiller
 		Initialised = false;
 		onBillerReady = null; onTransactionsRestored = null; onPurchaseCancelled = null;
 		onPurchaseFailed = null; onPurchaseCompleteEvent = null; onPurchaseDeferred = null;
-		if (runner != null) UnityEngine.Object.Destroy(runner.gameObject);
-		runner = null;
-	}
-
-	// {"items":[{"id":..., "name":..., "description":..., "price":0.99, "currency":"USD"}, ...]}
-	static List<PurchasableItem> ReadInventory(string json)
-	{
-		List<PurchasableItem> result = new List<PurchasableItem>();
-		using (JsonDocument doc = JsonDocument.Parse(json))
-		{
-			foreach (JsonElement e in doc.RootElement.GetProperty("items").EnumerateArray())
-			{
-				result.Add(new PurchasableItem(
-					e.GetProperty("id").GetString(),
-					e.GetProperty("name").GetString(),
-					e.TryGetProperty("description", out JsonElement d) ? d.GetString() : "",
-					e.GetProperty("price").GetDecimal(),
-					e.TryGetProperty("currency", out JsonElement c) ? c.GetString() : "USD"));
-			}
-		}
-		return result;
-	}
-
-	static void Later(Action action)
-	{
-		if (runner == null)
-		{
-			GameObject go = new GameObject("UnibillRunner");
-			go.hideFlags = HideFlags.HideInHierarchy;
-			UnityEngine.Object.DontDestroyOnLoad(go);
-			runner = go.AddComponent<UnibillRunner>();
-		}
-		runner.Later(action);
-	}
-}
-
-// Hidden object that delivers Unibill's answers one frame after the call.
-internal class UnibillRunner : MonoBehaviour
-{
-	readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
-
-	internal void Later(Action action) { queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action)); }
-
-	void Update()
-	{
-		List<KeyValuePair<int, Action>> due = queue.FindAll(kv => kv.Key < Time.frameCount);
-		queue.RemoveAll(kv => kv.Key < Time.frameCount);
-		foreach (KeyValuePair<int, Action> kv in due)
-		{
-			try { kv.Value(); }
-			catch (Exception e) { Debug.LogException(e); }
-		}
+		Runner.Drop(ref runner);
 	}
 }

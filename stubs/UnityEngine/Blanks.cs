@@ -8,17 +8,16 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Fills the null (or empty) serialized fields of a component added to a blank object: the public
-	/// instance fields and the [SerializeField] ones declared in the game's types (types whose assembly
-	/// is not this stubs assembly). Sprite/AudioClip get blank assets, GameObject a blank child with a
-	/// SpriteRenderer, a Component type a blank child carrying it (filled the same way), arrays and
-	/// lists 7 of those (named field[0]..field[6]). A field of a game component type that the object or
-	/// a parent already carries points at that component instead (a back reference).
+	/// instance fields and the [SerializeField] ones declared in the game's types (not this stubs
+	/// assembly). Sprite/AudioClip get blank assets, GameObject a blank child with a SpriteRenderer, a
+	/// Component type a blank child carrying it (filled the same way), arrays 7 of those (named
+	/// field[0]..field[6]). A field of a game component type that the object or a parent already
+	/// carries points at that component instead (a back reference).
 	/// </summary>
 	internal static class Blanks
 	{
-		internal const int ArrayLength = 7;
+		const int ArrayLength = 7;
 		const int MaxDepth = 4;
-		static readonly Assembly stubs = typeof(Object).Assembly;
 		static readonly Dictionary<Type, List<FieldInfo>> fieldCache = new Dictionary<Type, List<FieldInfo>>();
 		static readonly List<Type> path = new List<Type>();
 		internal static int filling;
@@ -31,15 +30,13 @@ namespace UnityEngine
 			deferred.Clear();
 		}
 
-		internal static bool IsGameType(Type t) { return t != null && t.Assembly != stubs; }
+		internal static bool IsGameType(Type t) { return t.Assembly != typeof(Object).Assembly; }
 
 		/// <summary>The component type to add for a requested type: Renderer gives SpriteRenderer; abstract types and the bare bases give null.</summary>
 		internal static Type Concrete(Type t)
 		{
-			if (t == null || !typeof(Component).IsAssignableFrom(t)) return null;
 			if (t == typeof(Renderer)) return typeof(SpriteRenderer);
-			if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform)) return null;
-			if (t.IsAbstract || t.IsInterface || t.IsGenericTypeDefinition) return null;
+			if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform)) return null;
 			return t;
 		}
 
@@ -47,26 +44,18 @@ namespace UnityEngine
 		internal static Component AddMissing(GameObject go, Type type)
 		{
 			Type concrete = Concrete(type);
-			if (concrete == null) return null;
-			return go.AddComponent(concrete);
+			return concrete == null ? null : go.AddComponent(concrete);
 		}
 
-		internal static List<FieldInfo> SerializedFields(Type type)
+		static List<FieldInfo> SerializedFields(Type type)
 		{
 			List<FieldInfo> list;
-			lock (fieldCache)
-				if (fieldCache.TryGetValue(type, out list)) return list;
+			if (fieldCache.TryGetValue(type, out list)) return list;
 			list = new List<FieldInfo>();
-			for (Type t = type; IsGameType(t) && t != typeof(object); t = t.BaseType)
-			{
+			for (Type t = type; IsGameType(t); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-					if (!f.IsPublic && f.GetCustomAttribute(typeof(SerializeField)) == null) continue;
-					list.Add(f);
-				}
-			}
-			lock (fieldCache) fieldCache[type] = list;
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))) list.Add(f);
+			fieldCache[type] = list;
 			return list;
 		}
 
@@ -81,23 +70,16 @@ namespace UnityEngine
 			if (!IsGameType(type) || path.Count >= MaxDepth || path.Contains(type)) return;
 			path.Add(type);
 			filling++;
-			try
+			foreach (FieldInfo f in SerializedFields(type))
 			{
-				foreach (FieldInfo f in SerializedFields(type))
-				{
-					object current = f.GetValue(c);
-					object value = MakeField(f.FieldType, f.Name, c.gameObject, current);
-					if (value != null) f.SetValue(c, value);
-				}
+				object value = MakeField(f.FieldType, f.Name, c.gameObject, f.GetValue(c));
+				if (value != null) f.SetValue(c, value);
 			}
-			finally
-			{
-				filling--;
-				path.RemoveAt(path.Count - 1);
-			}
+			filling--;
+			path.RemoveAt(path.Count - 1);
 		}
 
-		/// <summary>Awake/OnEnable for the behaviours whose activation waited for the fill (or a clone) to finish.</summary>
+		/// <summary>Awake for the behaviours whose activation waited for the fill (or a clone) to finish.</summary>
 		internal static void ActivateDeferred()
 		{
 			while (deferred.Count > 0)
@@ -110,35 +92,22 @@ namespace UnityEngine
 
 		static bool Supported(Type t)
 		{
-			if (t == typeof(Sprite) || t == typeof(AudioClip) || t == typeof(GameObject) || t == typeof(Transform)) return true;
-			return Concrete(t) != null;
+			return t == typeof(Sprite) || t == typeof(AudioClip) || t == typeof(GameObject) || t == typeof(Transform) || Concrete(t) != null;
 		}
 
-		/// <summary>A value for a null field, or null to leave the field as it is.</summary>
+		/// <summary>A value for a null field (or an empty array), or null to leave the field as it is.</summary>
 		static object MakeField(Type ft, string name, GameObject owner, object current)
 		{
-			if (ft.IsArray && ft.GetArrayRank() == 1)
+			if (ft.IsArray)
 			{
 				Type et = ft.GetElementType();
-				Array existing = current as Array;
-				if (!Supported(et) || (existing != null && existing.Length > 0)) return null;
+				if (!Supported(et) || (current != null && ((Array)current).Length > 0)) return null;
 				Array arr = Array.CreateInstance(et, ArrayLength);
 				for (int i = 0; i < ArrayLength; i++) arr.SetValue(MakeOne(et, name + "[" + i + "]", owner), i);
 				return arr;
 			}
-			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-			{
-				Type et = ft.GetGenericArguments()[0];
-				IList existing = current as IList;
-				if (!Supported(et) || (existing != null && existing.Count > 0)) return null;
-				IList list = (IList)Activator.CreateInstance(ft);
-				for (int i = 0; i < ArrayLength; i++) list.Add(MakeOne(et, name + "[" + i + "]", owner));
-				return list;
-			}
-			if (current is Object o && !Object.IsNull(o)) return null;
-			if (current != null && !(current is Object)) return null;
-			if (!Supported(ft)) return null;
-			return MakeOne(ft, name, owner);
+			if (current is Object o ? !Object.IsNull(o) : current != null) return null;
+			return Supported(ft) ? MakeOne(ft, name, owner) : null;
 		}
 
 		static object MakeOne(Type t, string name, GameObject owner)
@@ -152,8 +121,6 @@ namespace UnityEngine
 				return child;
 			}
 			if (t == typeof(Transform)) return NewChild(owner, name).transform;
-			Type concrete = Concrete(t);
-			if (concrete == null) return null;
 			if (IsGameType(t))
 			{
 				// A field of a game type that the object or one of its parents already carries points at
@@ -164,10 +131,10 @@ namespace UnityEngine
 					if (existing != null) return existing;
 				}
 			}
-			return NewChild(owner, name).AddComponent(concrete);
+			return NewChild(owner, name).AddComponent(Concrete(t));
 		}
 
-		internal static GameObject NewChild(GameObject parent, string name)
+		static GameObject NewChild(GameObject parent, string name)
 		{
 			GameObject child = new GameObject(name, true, parent.isAsset);
 			child.transform.AttachSilently(parent.transform);

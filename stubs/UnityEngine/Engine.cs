@@ -2,109 +2,76 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace UnityEngine
 {
-	/// <summary>
-	/// Drives the stand-in engine. Step(dt) runs one frame: time, pending destroys, Starts, Updates,
-	/// due Invokes, coroutines, LateUpdates, deferred destroys, then a pending scene load.
-	/// </summary>
+	/// <summary>Step(dt) runs one frame: time, pending destroys, Starts, Updates, due Invokes, coroutines, destroys, then a pending scene load.</summary>
 	public static class Engine
 	{
 		/// <summary>Scene builders by scene name, run by Application.LoadLevel.</summary>
 		public static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		/// <summary>Every line written by Debug.Log/LogWarning/LogError/LogException.</summary>
 		public static List<string> log = new List<string>();
-		/// <summary>Raised at the start of Reset, so other stand-ins can drop their own state (kept across resets).</summary>
-		public static event Action resetting;
 
 		public const float FrameTime = 1f / 30f;
-		internal const double TimeEpsilon = 1e-4;
+		const double TimeEpsilon = 1e-4;
 
 		internal static double currentTime;
 		internal static float currentDelta;
 		internal static int frameCount;
-		internal static bool inFrame;
-		internal static bool quitRequested;
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
-		static readonly List<KeyValuePair<Object, double>> timedDestroy = new List<KeyValuePair<Object, double>>();
-		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
+		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<Coroutine> routines = new List<Coroutine>();
 		static string pendingLoad;
 
-		sealed class InvokeEntry
+		sealed class Invocation
 		{
 			public MonoBehaviour target;
 			public string method;
 			public double due;
-			public float repeat;
 			public bool cancelled;
 		}
 
 		// ================= frames =================
 
-		/// <summary>Runs one frame of dt seconds.</summary>
 		public static void Step(float dt)
 		{
-			if (inFrame) throw new InvalidOperationException("Engine.Step called inside a frame");
-			inFrame = true;
-			try
+			frameCount++;
+			currentDelta = dt;
+			currentTime += dt;
+			Input.BeginFrame();
+
+			FlushDestroys();
+			RunStarts();
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.started && Runs(mb)) Messages.CallLifecycle(mb, "Update");
+			RunInvokes();
+			RunRoutines();
+			FlushDestroys();
+
+			if (pendingLoad != null)
 			{
-				frameCount++;
-				currentDelta = dt;
-				currentTime += dt;
-				Input.BeginFrame();
-
-				FlushDestroys();
-				RunStarts();
-
-				foreach (MonoBehaviour mb in behaviours.ToArray())
-					if (mb.started && Runs(mb)) Messages.CallLifecycle(mb, "Update");
-
-				RunInvokes();
-				RunTimedDestroys();
-				RunRoutines();
-
-				foreach (MonoBehaviour mb in behaviours.ToArray())
-					if (mb.started && Runs(mb)) Messages.CallLifecycle(mb, "LateUpdate");
-
-				FlushDestroys();
-				if (pendingLoad != null)
-				{
-					string name = pendingLoad;
-					pendingLoad = null;
-					LoadSceneNow(name);
-				}
-				Compact();
+				string name = pendingLoad;
+				pendingLoad = null;
+				LoadSceneNow(name);
 			}
-			finally
-			{
-				Input.EndFrame();
-				inFrame = false;
-			}
+			objects.RemoveAll(o => o.destroyed);
+			behaviours.RemoveAll(b => b.destroyed);
+			invokes.RemoveAll(e => e.cancelled);
+			routines.RemoveAll(r => r.done);
+			Input.EndFrame();
 		}
 
 		/// <summary>Runs frames of 1/30 s for that many seconds (at least one frame when seconds &gt; 0).</summary>
 		public static void Run(float seconds)
 		{
-			int frames = (int)Math.Round(seconds / FrameTime);
-			if (frames < 1 && seconds > 0) frames = 1;
+			int frames = Math.Max((int)Math.Round(seconds / FrameTime), seconds > 0 ? 1 : 0);
 			for (int i = 0; i < frames; i++) Step(FrameTime);
-		}
-
-		/// <summary>Runs frames until the condition holds or maxSeconds have passed; true when it held.</summary>
-		public static bool RunUntil(Func<bool> condition, float maxSeconds)
-		{
-			double end = currentTime + maxSeconds;
-			while (!condition())
-			{
-				if (currentTime >= end - TimeEpsilon) return false;
-				Step(FrameTime);
-			}
-			return true;
 		}
 
 		static bool Runs(MonoBehaviour mb)
@@ -112,11 +79,12 @@ namespace UnityEngine
 			return !mb.destroyed && mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy;
 		}
 
+		/// <summary>Start for each behaviour before its first Update; those that come up during a Start get theirs in the same frame.</summary>
 		static void RunStarts()
 		{
-			for (int pass = 0; pass < 10; pass++)
+			for (bool any = true; any; )
 			{
-				bool any = false;
+				any = false;
 				foreach (MonoBehaviour mb in behaviours.ToArray())
 				{
 					if (mb.started || !Runs(mb)) continue;
@@ -124,16 +92,7 @@ namespace UnityEngine
 					any = true;
 					Messages.CallLifecycle(mb, "Start");
 				}
-				if (!any) break;
 			}
-		}
-
-		static void Compact()
-		{
-			objects.RemoveAll(o => o.destroyed);
-			behaviours.RemoveAll(b => b.destroyed);
-			invokes.RemoveAll(e => e.cancelled);
-			routines.RemoveAll(r => r.done);
 		}
 
 		// ================= objects and lifecycle =================
@@ -144,51 +103,29 @@ namespace UnityEngine
 		/// <summary>Live scene GameObjects (roots and children), in creation order; objects with HideFlags.HideInHierarchy (and their children) are left out.</summary>
 		public static List<GameObject> AllObjects()
 		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in objects)
-				if (!go.destroyed && !go.isAsset && !Hidden(go)) list.Add(go);
-			return list;
-		}
-
-		static bool Hidden(GameObject go)
-		{
-			for (Transform t = go.transform; t != null; t = t.parentInternal)
-				if ((t.gameObject.hideFlags & HideFlags.HideInHierarchy) != 0) return true;
-			return false;
-		}
-
-		/// <summary>Live scene root GameObjects, in creation order.</summary>
-		public static List<GameObject> Roots()
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in objects)
-				if (!go.destroyed && !go.isAsset && go.transform.parentInternal == null) list.Add(go);
-			return list;
+			return LiveObjects().FindAll(go => {
+				for (Transform t = go.transform; t != null; t = t.parentInternal)
+					if (t.gameObject.hideFlags == HideFlags.HideInHierarchy) return false;
+				return true;
+			});
 		}
 
 		internal static List<GameObject> LiveObjects()
 		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in objects)
-				if (!go.destroyed && !go.isAsset) list.Add(go);
-			return list;
+			return objects.FindAll(go => !go.destroyed && !go.isAsset);
 		}
 
 		/// <summary>Components (or GameObjects) of that type on live, active scene objects.</summary>
 		internal static List<Object> FindLive(Type type, bool firstOnly)
 		{
 			List<Object> found = new List<Object>();
-			if (type == null) return found;
 			foreach (GameObject go in objects.ToArray())
 			{
-				if (go.destroyed || go.isAsset || !go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) { found.Add(go); if (firstOnly) return found; continue; }
+				if (go.destroyed || !go.activeInHierarchy) continue;
+				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.components)
-				{
-					if (c.destroyed || !type.IsInstanceOfType(c)) continue;
-					found.Add(c);
-					if (firstOnly) return found;
-				}
+					if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
+				if (firstOnly && found.Count > 0) break;
 			}
 			return found;
 		}
@@ -196,128 +133,76 @@ namespace UnityEngine
 		/// <summary>The object and all its descendants, parents before children.</summary>
 		internal static List<GameObject> Subtree(GameObject root)
 		{
-			List<GameObject> list = new List<GameObject>();
-			AddSubtree(root.transform, list);
+			List<GameObject> list = new List<GameObject> { root };
+			foreach (Transform c in root.transform.children.ToArray()) list.AddRange(Subtree(c.gameObject));
 			return list;
-		}
-
-		static void AddSubtree(Transform t, List<GameObject> list)
-		{
-			list.Add(t.gameObject);
-			foreach (Transform c in t.children.ToArray()) AddSubtree(c, list);
 		}
 
 		internal static Component AddComponentTo(GameObject go, Type type)
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-				{
-					if (req == null || go.FindComponent(req) != null) continue;
-					Type concrete = Blanks.Concrete(req);
-					if (concrete != null) go.AddComponent(concrete);
-				}
+			{
+				Type concrete = Blanks.Concrete(rc.m_Type0);
+				if (concrete != null && go.FindComponent(rc.m_Type0) == null) go.AddComponent(concrete);
+			}
 
-			Component c;
-			try { c = (Component)Activator.CreateInstance(type, true); }
-			catch (System.Reflection.TargetInvocationException e) { throw e.InnerException ?? e; }
+			Component c = (Component)Activator.CreateInstance(type, true);
 			c.Attach(go);
 			go.components.Add(c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null) behaviours.Add(mb);
 
 			if (go.blank) Blanks.Fill(c);
+			// While a blank fill or a clone is being built, Awake waits until it is done.
+			bool busy = Blanks.filling > 0 || Cloner.building > 0;
 			if (mb != null && go.activeInHierarchy)
 			{
-				if (Blanks.filling > 0 || Cloner.building > 0) Blanks.deferred.Add(mb);
-				else
-				{
-					Activate(mb);
-					Blanks.ActivateDeferred();
-				}
+				if (busy) Blanks.deferred.Add(mb);
+				else Activate(mb);
 			}
-			else if (Blanks.filling == 0 && Cloner.building == 0) Blanks.ActivateDeferred();
+			if (!busy) Blanks.ActivateDeferred();
 			return c;
 		}
 
-		/// <summary>Awake (once) and OnEnable when the behaviour is active in the hierarchy.</summary>
+		/// <summary>Awake, once, when the behaviour is active in the hierarchy.</summary>
 		internal static void Activate(MonoBehaviour mb)
 		{
-			if (mb.destroyed || !mb.gameObject.activeInHierarchy) return;
-			if (!mb.awoken)
-			{
-				mb.awoken = true;
-				Messages.CallLifecycle(mb, "Awake");
-				if (mb.destroyed || !mb.gameObject.activeInHierarchy) return;
-			}
-			if (mb.enabled && !mb.enableSent)
-			{
-				mb.enableSent = true;
-				Messages.CallLifecycle(mb, "OnEnable");
-			}
-		}
-
-		static void Deactivate(MonoBehaviour mb)
-		{
-			if (mb.enableSent)
-			{
-				mb.enableSent = false;
-				Messages.CallLifecycle(mb, "OnDisable");
-			}
-			StopRoutines(mb, null, null);
-		}
-
-		internal static void BehaviourEnabledChanged(MonoBehaviour mb)
-		{
-			if (mb.destroyed || !mb.awoken || !mb.gameObject.activeInHierarchy) return;
-			if (mb.enabled && !mb.enableSent)
-			{
-				mb.enableSent = true;
-				Messages.CallLifecycle(mb, "OnEnable");
-			}
-			else if (!mb.enabled && mb.enableSent)
-			{
-				mb.enableSent = false;
-				Messages.CallLifecycle(mb, "OnDisable");
-			}
+			if (mb.awoken || mb.destroyed || !mb.gameObject.activeInHierarchy) return;
+			mb.awoken = true;
+			Messages.CallLifecycle(mb, "Awake");
 		}
 
 		internal static List<KeyValuePair<GameObject, bool>> SnapshotActivation(GameObject root)
 		{
-			List<KeyValuePair<GameObject, bool>> list = new List<KeyValuePair<GameObject, bool>>();
-			foreach (GameObject go in Subtree(root)) list.Add(new KeyValuePair<GameObject, bool>(go, go.activeInHierarchy));
-			return list;
+			return Subtree(root).ConvertAll(go => new KeyValuePair<GameObject, bool>(go, go.activeInHierarchy));
 		}
 
-		/// <summary>Sends Awake/OnEnable or OnDisable to the objects whose activeInHierarchy changed.</summary>
+		/// <summary>Awake for the objects that became active; the coroutines of those that became inactive stop.</summary>
 		internal static void ApplyActivation(List<KeyValuePair<GameObject, bool>> before)
 		{
 			foreach (KeyValuePair<GameObject, bool> entry in before)
 			{
-				GameObject go = entry.Key;
-				if (go.destroyed) continue;
-				bool now = go.activeInHierarchy;
+				bool now = entry.Key.activeInHierarchy;
 				if (now == entry.Value) continue;
-				foreach (Component c in go.components.ToArray())
+				foreach (Component c in entry.Key.components.ToArray())
 				{
-					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb == null || mb.destroyed) continue;
-					if (now) Activate(mb); else Deactivate(mb);
+					if (!(c is MonoBehaviour mb)) continue;
+					if (now) Activate(mb);
+					else StopRoutines(mb);
 				}
 			}
 		}
 
 		// ================= destruction =================
 
-		internal static void DestroyLater(Object obj, float delay)
+		internal static void DestroyLater(Object obj)
 		{
-			if (Object.IsNull(obj)) return;
-			if (delay > 0f) timedDestroy.Add(new KeyValuePair<Object, double>(obj, currentTime + delay));
-			else if (!pendingDestroy.Contains(obj)) pendingDestroy.Add(obj);
+			if (!Object.IsNull(obj) && !pendingDestroy.Contains(obj)) pendingDestroy.Add(obj);
 		}
 
 		static void FlushDestroys()
 		{
-			for (int guard = 0; guard < 100 && pendingDestroy.Count > 0; guard++)
+			while (pendingDestroy.Count > 0)
 			{
 				Object[] batch = pendingDestroy.ToArray();
 				pendingDestroy.Clear();
@@ -325,147 +210,77 @@ namespace UnityEngine
 			}
 		}
 
-		static void RunTimedDestroys()
-		{
-			for (int i = 0; i < timedDestroy.Count; i++)
-			{
-				if (timedDestroy[i].Value > currentTime + TimeEpsilon) continue;
-				DestroyLater(timedDestroy[i].Key, 0f);
-				timedDestroy.RemoveAt(i--);
-			}
-		}
-
-		internal static void DestroyNow(Object obj)
+		static void DestroyNow(Object obj)
 		{
 			if (Object.IsNull(obj)) return;
-			if (obj is GameObject go) DestroyGameObject(go, true);
-			else if (obj is Transform t)
-				Debug.LogError("Can't destroy Transform component of '" + t.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
-			else if (obj is Component c) DestroyComponent(c, true);
+			if (obj is GameObject go) DestroyGameObject(go);
+			else if (obj is Transform) Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
+			else if (obj is Component c)
+			{
+				if (c is MonoBehaviour mb && mb.awoken) Messages.CallLifecycle(mb, "OnDestroy");
+				c.destroyed = true;
+				c.gameObject.components.Remove(c);
+			}
 			else obj.destroyed = true;
 		}
 
-		static void DestroyGameObject(GameObject root, bool sendMessages)
+		/// <summary>OnDestroy for the whole hierarchy, then it is gone (its Invokes and coroutines with it).</summary>
+		static void DestroyGameObject(GameObject root)
 		{
 			List<GameObject> all = Subtree(root);
-			if (sendMessages)
-			{
-				foreach (GameObject go in all)
-					foreach (Component c in go.components.ToArray())
-						if (c is MonoBehaviour mb && !mb.destroyed && mb.enableSent)
-						{
-							mb.enableSent = false;
-							Messages.CallLifecycle(mb, "OnDisable");
-						}
-				foreach (GameObject go in all)
-					foreach (Component c in go.components.ToArray())
-						if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken && !mb.destroySent)
-						{
-							mb.destroySent = true;
-							Messages.CallLifecycle(mb, "OnDestroy");
-						}
-			}
+			foreach (GameObject go in all)
+				foreach (Component c in go.components.ToArray())
+					if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken) Messages.CallLifecycle(mb, "OnDestroy");
 			foreach (GameObject go in all)
 			{
 				foreach (Component c in go.components) c.destroyed = true;
 				go.destroyed = true;
 			}
 			root.transform.DetachSilently();
-			foreach (GameObject go in all) StopAll(go);
-		}
-
-		static void DestroyComponent(Component c, bool sendMessages)
-		{
-			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null && sendMessages)
-			{
-				if (mb.enableSent)
-				{
-					mb.enableSent = false;
-					Messages.CallLifecycle(mb, "OnDisable");
-				}
-				if (mb.awoken && !mb.destroySent)
-				{
-					mb.destroySent = true;
-					Messages.CallLifecycle(mb, "OnDestroy");
-				}
-			}
-			c.destroyed = true;
-			if (c.gameObject != null) c.gameObject.components.Remove(c);
-			if (mb != null) StopRoutines(mb, null, null);
-		}
-
-		static void StopAll(GameObject go)
-		{
-			foreach (Coroutine r in routines)
-				if (!r.done && ReferenceEquals(r.owner.gameObject, go)) r.Stop();
-			foreach (InvokeEntry e in invokes)
-				if (ReferenceEquals(e.target.gameObject, go)) e.cancelled = true;
 		}
 
 		// ================= Invoke =================
 
-		internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour target, string method, float time)
 		{
-			if (time < 0f) time = 0f;
-			invokes.Add(new InvokeEntry { target = target, method = method, due = currentTime + time, repeat = repeat });
+			invokes.Add(new Invocation { target = target, method = method, due = currentTime + time });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour target, string method)
 		{
-			foreach (InvokeEntry e in invokes)
+			foreach (Invocation e in invokes)
 				if (ReferenceEquals(e.target, target) && (method == null || e.method == method)) e.cancelled = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			foreach (InvokeEntry e in invokes)
-				if (!e.cancelled && ReferenceEquals(e.target, target) && (method == null || e.method == method)) return true;
-			return false;
 		}
 
 		static void RunInvokes()
 		{
-			foreach (InvokeEntry e in invokes.ToArray())
+			foreach (Invocation e in invokes.ToArray())
 			{
-				if (e.cancelled) continue;
-				if (e.target.destroyed) { e.cancelled = true; continue; }
-				if (e.due > currentTime + TimeEpsilon) continue;
-				if (e.repeat > 0f) e.due += Math.Max(e.repeat, 1e-3);
-				else e.cancelled = true;
-				Messages.CallInvoke(e.target, e.method);
+				if (e.cancelled || e.due > currentTime + TimeEpsilon) continue;
+				e.cancelled = true;
+				if (!e.target.destroyed) Messages.CallInvoke(e.target, e.method);
 			}
 		}
 
 		// ================= coroutines =================
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			if (routine == null)
-			{
-				Debug.LogError("StartCoroutine: routine is null");
-				return null;
-			}
-			if (owner.destroyed || !owner.gameObject.activeInHierarchy)
+			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine(owner, routine, methodName);
+			Coroutine c = new Coroutine(owner, routine);
 			routines.Add(c);
 			Advance(c);
 			return c;
 		}
 
-		internal static void StopRoutines(MonoBehaviour owner, IEnumerator routine, string methodName)
+		static void StopRoutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in routines)
-			{
-				if (c.done || !ReferenceEquals(c.owner, owner)) continue;
-				if (routine != null && !ReferenceEquals(c.routine, routine)) continue;
-				if (methodName != null && c.methodName != methodName) continue;
-				c.Stop();
-			}
+				if (ReferenceEquals(c.owner, owner)) c.Stop();
 		}
 
 		static void RunRoutines()
@@ -473,33 +288,16 @@ namespace UnityEngine
 			foreach (Coroutine c in routines.ToArray())
 			{
 				if (c.done) continue;
-				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.Stop(); continue; }
-				if (frameCount < c.resumeFrame || currentTime < c.resumeTime - TimeEpsilon) continue;
-				if (c.waitFor != null && !c.waitFor.done) continue;
-				c.waitFor = null;
-				Advance(c);
+				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) c.Stop();
+				else if (frameCount >= c.resumeFrame && currentTime >= c.resumeTime - TimeEpsilon) Advance(c);
 			}
 		}
 
-		/// <summary>Marks the coroutine done and resumes at once the coroutines that were waiting for it.</summary>
-		static void Finish(Coroutine c)
-		{
-			c.done = true;
-			foreach (Coroutine w in routines.ToArray())
-			{
-				if (w.done || !ReferenceEquals(w.waitFor, c)) continue;
-				w.waitFor = null;
-				if (w.owner.destroyed || !w.owner.gameObject.activeInHierarchy) { w.Stop(); continue; }
-				Advance(w);
-			}
-		}
-
-		/// <summary>Runs the coroutine up to its next yield.</summary>
+		/// <summary>Runs the coroutine up to its next yield: null waits a frame, WaitForSeconds its time, a nested IEnumerator runs first.</summary>
 		static void Advance(Coroutine c)
 		{
-			while (!c.done)
+			while (c.stack.Count > 0)
 			{
-				if (c.stack.Count == 0) { Finish(c); return; }
 				IEnumerator top = c.stack.Peek();
 				bool more;
 				try { more = top.MoveNext(); }
@@ -510,118 +308,73 @@ namespace UnityEngine
 					return;
 				}
 				if (c.done) return;
-				if (!more)
-				{
-					if (c.stack.Count > 0 && ReferenceEquals(c.stack.Peek(), top)) c.stack.Pop();
-					if (c.stack.Count == 0) { Finish(c); return; }
-					continue;
-				}
-				object y = top.Current;
+				if (!more) { c.stack.Pop(); continue; }
+				if (top.Current is IEnumerator nested) { c.stack.Push(nested); continue; }
 				c.resumeFrame = frameCount + 1;
-				c.resumeTime = 0;
-				if (y is WaitForSeconds w) { c.resumeTime = currentTime + w.seconds; return; }
-				if (y is Coroutine other)
-				{
-					if (other.done || ReferenceEquals(other, c)) continue;
-					c.waitFor = other;
-					return;
-				}
-				if (y is IEnumerator nested)
-				{
-					c.stack.Push(nested);
-					continue;
-				}
+				c.resumeTime = top.Current is WaitForSeconds w ? currentTime + w.seconds : 0;
 				return;
 			}
+			c.done = true;
 		}
 
 		// ================= scenes =================
 
-		internal static void QueueLoad(string name)
-		{
-			pendingLoad = name;
-		}
+		internal static void QueueLoad(string name) { pendingLoad = name; }
 
 		/// <summary>Loads a scene at once: destroys every scene object not kept with DontDestroyOnLoad, then runs the builder.</summary>
 		public static void LoadSceneNow(string name)
 		{
 			FlushDestroys();
-			foreach (GameObject go in Roots())
-				if (!go.keepOnLoad && !go.destroyed) DestroyGameObject(go, true);
+			foreach (GameObject go in LiveObjects())
+				if (!go.keepOnLoad && !go.destroyed && go.transform.parentInternal == null) DestroyGameObject(go);
 			FlushDestroys();
 			Application.loadedLevelName = name;
-			int index = 0, found = -1;
-			foreach (string key in scenes.Keys) { if (key == name) found = index; index++; }
-			Application.loadedLevel = found;
+			int index = new List<string>(scenes.Keys).IndexOf(name);
 			Action builder;
-			if (scenes.TryGetValue(name ?? "", out builder) && builder != null)
+			if (scenes.TryGetValue(name, out builder))
 			{
 				try { builder(); }
 				catch (Exception e) { Debug.LogException(e); }
 			}
 			else Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to Engine.scenes");
 			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (!mb.destroyed && mb.awoken && mb.gameObject.activeInHierarchy)
-					Messages.CallLifecycle(mb, "OnLevelWasLoaded", found);
+				if (!mb.destroyed && mb.awoken && mb.gameObject.activeInHierarchy) Messages.CallLifecycle(mb, "OnLevelWasLoaded", index);
 		}
-
-		/// <summary>The scene load queued by Application.LoadLevel, if any (carried out at the end of the frame).</summary>
-		public static string pendingScene { get { return pendingLoad; } }
 
 		// ================= application events =================
 
 		/// <summary>Sends OnApplicationPause(paused) to every live behaviour that has it.</summary>
 		public static void ApplicationPause(bool paused) { SendToAll("OnApplicationPause", paused); }
 
-		/// <summary>Sends OnApplicationFocus(focused) to every live behaviour that has it.</summary>
-		public static void ApplicationFocus(bool focused) { SendToAll("OnApplicationFocus", focused); }
-
-		/// <summary>Sends OnApplicationQuit to every live behaviour that has it; quitRequested becomes true.</summary>
-		public static void ApplicationQuit()
-		{
-			quitRequested = true;
-			SendToAll("OnApplicationQuit", null);
-		}
-
-		/// <summary>True once Application.Quit or ApplicationQuit was called.</summary>
-		public static bool hasQuit { get { return quitRequested; } }
+		/// <summary>Sends OnApplicationQuit to every live behaviour that has it.</summary>
+		public static void ApplicationQuit() { SendToAll("OnApplicationQuit", null); }
 
 		static void SendToAll(string message, object arg)
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 			{
-				if (mb.destroyed || !mb.awoken || mb.gameObject.isAsset) continue;
+				if (mb.destroyed || !mb.awoken) continue;
 				if (arg == null) Messages.CallLifecycle(mb, message);
 				else Messages.CallLifecycle(mb, message, arg);
 			}
 		}
 
-		// ================= blanks =================
+		// ================= blanks and input =================
 
 		/// <summary>A blank GameObject (active, in the scene): components added to it get their missing serialized fields filled.</summary>
 		public static GameObject Blank(string name) { return new GameObject(name, true, false); }
 
-		/// <summary>Whether the object stands for missing art (made by Blank, Resources.Load or blank filling).</summary>
-		public static bool IsBlank(GameObject go) { return !Object.IsNull(go) && go.blank; }
-
-		// ================= input =================
-
-		public static void MouseDown(Vector3 screenPosition) { Input.FeedMouseDown(screenPosition); }
-		public static void MouseMove(Vector3 screenPosition) { Input.FeedMouseMove(screenPosition); }
-		public static void MouseUp(Vector3 screenPosition) { Input.FeedMouseUp(screenPosition); }
-		public static void KeyDown(KeyCode key) { Input.FeedKeyDown(key); }
+		public static void MouseDown(Vector3 screenPosition) { Input.mouse = screenPosition; Input.held = Input.downPending = true; }
+		public static void MouseMove(Vector3 screenPosition) { Input.mouse = screenPosition; }
+		public static void MouseUp(Vector3 screenPosition) { Input.mouse = screenPosition; Input.held = false; Input.upPending = true; }
+		public static void KeyDown(KeyCode key) { Input.keysPending.Add(key); }
 
 		// ================= reset =================
 
 		/// <summary>Destroys everything at once (no game messages) and clears all engine state, for the next test.</summary>
 		public static void Reset()
 		{
-			if (resetting != null)
-			{
-				try { resetting(); }
-				catch (Exception e) { Console.Error.WriteLine("Engine.resetting: " + e); }
-			}
-			foreach (GameObject go in objects.ToArray())
+			foreach (GameObject go in objects)
 			{
 				foreach (Component c in go.components) c.destroyed = true;
 				go.destroyed = true;
@@ -629,29 +382,64 @@ namespace UnityEngine
 			objects.Clear();
 			behaviours.Clear();
 			pendingDestroy.Clear();
-			timedDestroy.Clear();
 			invokes.Clear();
-			foreach (Coroutine c in routines) c.Stop();
 			routines.Clear();
 			pendingLoad = null;
 			scenes.Clear();
-			lock (log) log.Clear();
+			log.Clear();
 			currentTime = 0;
 			currentDelta = 0;
 			frameCount = 0;
-			inFrame = false;
-			quitRequested = false;
 			Input.ResetState();
 			Resources.ResetCache();
 			PlayerPrefs.ResetCache();
-			Social.ResetToDefault();
-			Random.ResetToDefault();
+			Social.Active = null;
+			Random.InitState(Random.DefaultSeed);
 			Renderer.ResetSortingLayers();
 			Blanks.ResetState();
 			Cloner.building = 0;
 			Application.loadedLevelName = "";
-			Application.loadedLevel = -1;
-			Time.timeScale = 1f;
+		}
+	}
+
+	/// <summary>For the SDK stand-ins: a hidden object, kept across scenes, that runs what they queue on the next frame.</summary>
+	internal sealed class Runner : MonoBehaviour
+	{
+		readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
+
+		/// <summary>Queues the action on the runner, made when there is none (or it was destroyed).</summary>
+		internal static void Later(ref Runner runner, string name, Action action)
+		{
+			if (runner == null)
+			{
+				GameObject go = new GameObject(name);
+				go.hideFlags = HideFlags.HideInHierarchy;
+				DontDestroyOnLoad(go);
+				runner = go.AddComponent<Runner>();
+			}
+			runner.queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
+		}
+
+		/// <summary>Drops the runner with what it still had to do.</summary>
+		internal static void Drop(ref Runner runner)
+		{
+			if (runner != null) Destroy(runner.gameObject);
+			runner = null;
+		}
+
+		/// <summary>First 12 hex digits of the SHA-256 of the text: the ids the stand-ins make for this device or player.</summary>
+		internal static string Hash(string text) { return Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(text ?? ""))).Substring(0, 12); }
+
+		void Update()
+		{
+			// Only what was queued before this frame began; answers may queue more for the next one.
+			List<KeyValuePair<int, Action>> due = queue.FindAll(kv => kv.Key < Time.frameCount);
+			queue.RemoveAll(kv => kv.Key < Time.frameCount);
+			foreach (KeyValuePair<int, Action> kv in due)
+			{
+				try { kv.Value(); }
+				catch (Exception e) { Debug.LogException(e); }
+			}
 		}
 	}
 }

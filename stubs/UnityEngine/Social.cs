@@ -9,7 +9,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface IUserProfile
 	{
 		string id { get; }
-		string userName { get; }
 	}
 
 	public interface ILocalUser : IUserProfile
@@ -26,20 +25,14 @@ namespace UnityEngine.SocialPlatforms
 	}
 
 	/// <summary>The default platform: its user is not authenticated, Authenticate and ReportProgress answer false.</summary>
-	public sealed class Local : ISocialPlatform
+	public sealed class Local : ISocialPlatform, ILocalUser
 	{
-		sealed class User : ILocalUser
-		{
-			public string id { get { return "0"; } }
-			public string userName { get { return "Lerpz"; } }
-			public bool authenticated { get { return false; } }
-			public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
-		}
+		public string id { get { return "0"; } }
+		public bool authenticated { get { return false; } }
+		public void Authenticate(Action<bool> callback) { callback(false); }
 
-		readonly User user = new User();
-
-		public ILocalUser localUser { get { return user; } }
-		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
+		public ILocalUser localUser { get { return this; } }
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback(false); }
 		public void ShowAchievementsUI() { Debug.Log("Social: no achievements UI on the local platform"); }
 	}
 }
@@ -56,8 +49,6 @@ namespace UnityEngine
 			get { return active; }
 			set { active = value ?? new Local(); }
 		}
-
-		internal static void ResetToDefault() { active = new Local(); }
 
 		public static ILocalUser localUser { get { return Active.localUser; } }
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
