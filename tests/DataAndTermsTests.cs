@@ -58,20 +58,20 @@ public class DataAndTermsTests
 		Assert.Equal("LEVELSTART/PIZZA_SLICE", TextResources.LevelTextTerm(OrdersLevel(GoalType.PizzaSliceCollect, GoalType.PizzaSliceCollect, GoalType.ClearTiles)));
 		Assert.Equal("LEVELSTART/MULTIPLE", TextResources.LevelTextTerm(OrdersLevel(GoalType.PieceCollect, GoalType.ToGoCollect)));
 
-		LevelData boss = new LevelData();
+		LevelData boss = LevelData.LevelDataForLevelIndex(0);
 		boss.levelType = LevelData.LevelType.TugOfWar;
 		boss.tugGoal = new TugOfWarGoal();
 		boss.tugGoal.bossType = BossType.Queen;
 		Assert.Equal("LEVELSTART/QUEEN", TextResources.LevelTextTerm(boss));
 
-		LevelData tutorial = new LevelData();
+		LevelData tutorial = LevelData.LevelDataForLevelIndex(0);
 		tutorial.levelType = LevelData.LevelType.Tutorial;
 		Assert.Equal("Text not entered!", TextResources.LevelTextTerm(tutorial));
 	}
 
 	static LevelData OrdersLevel(params GoalType[] goalTypes)
 	{
-		LevelData level = new LevelData();
+		LevelData level = LevelData.LevelDataForLevelIndex(0);
 		level.levelType = LevelData.LevelType.Regular;
 		level.goals = new List<BaklavaGoal>();
 		foreach (GoalType goalType in goalTypes)
