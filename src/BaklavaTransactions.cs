@@ -1,12 +1,8 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
-
+/// <summary>
+/// What a spend answers: NoProblem = done at once; Now = the server request is sent and the
+/// result comes through the callbacks; Impossible = it can't be tried now (no GameSparks session);
+/// NeedsHardCoins / NeedsSoftCoins = the player must get more of that currency first.
+/// </summary>
 public class BaklavaTransactions
 {
 	public enum TransactionPossibility
@@ -14,5 +10,7 @@ public class BaklavaTransactions
 		NoProblem,
 		Now,
 		Impossible,
+		NeedsHardCoins,
+		NeedsSoftCoins,
 	}
 }

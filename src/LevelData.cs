@@ -48,6 +48,8 @@ public class LevelData
 
 	public int numItemsForBossCover;
 
+	public PowerUpType powerUpUnlock = PowerUpType.None; public int roadBlockHours; public static int numLevels; // compile-only (data), owner: board
+
 	public enum LevelType
 	{
 		TugOfWar,

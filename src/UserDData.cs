@@ -1,21 +1,18 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
-
+/// <summary>
+/// The key for the files written with Crypto: GP11 when writing, GP12 when reading. Both give the
+/// same key, or a saved file could not be read back.
+/// </summary>
 public static class UserDData
 {
+	const string key = "SnackTruckFever.Baklava.LocalData.v1";
+
 	public static string GP11()
 	{
-		return default;
+		return key;
 	}
 
 	public static string GP12()
 	{
-		return default;
+		return key;
 	}
 }

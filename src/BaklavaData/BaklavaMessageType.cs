@@ -1,14 +1,9 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
-
 namespace BaklavaData
 {
+	/// <summary>
+	/// Kinds of message between friends; DataFunctions turns them into the strings sent to the
+	/// server and back.
+	/// </summary>
 	public enum BaklavaMessageType
 	{
 		Unknown,
