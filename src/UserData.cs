@@ -574,7 +574,8 @@ public class UserData
 	{
 		int levelIndex = stats.levelData.levelIndex;
 		LevelStatus ls = GetLevelStatus(levelIndex);
-		if (ls.starsGained <= 0)
+		bool firstWin = ls.starsGained <= 0;
+		if (firstWin)
 		{
 			ls.firstWon = DateTime.UtcNow;
 		}
@@ -584,6 +585,10 @@ public class UserData
 		softCoins += stats.reward;
 		Changed();
 		EventManager.LevelProgressUpdated();
+		if (firstWin && SecondsTillLevelOpens(levelIndex + 1) > 0)
+		{
+			EventManager.RoadBlocksUpdated();
+		}
 	}
 
 	/// <summary>
