@@ -581,7 +581,7 @@ public class BaklavaAchievementManager {
 				if(Authenticated()) {
 					Social.ReportProgress(achievementId, 100, (bool success) => {
 						if(success) {
-							achievedButUnsent[achievementId] = 100;
+							AchievementReported(achievementId);
 						}
 						
 					});

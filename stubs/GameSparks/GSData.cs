@@ -46,6 +46,12 @@ namespace GameSparks.Core
 			object o = Get(name);
 			return o is IDictionary<string, object> d ? new GSData(d) : o as GSData;
 		}
+
+		public List<GSData> GetObjectList(string name)
+		{
+			List<object> list = Get(name) as List<object>;
+			return list == null ? null : list.ConvertAll(o => o is IDictionary<string, object> d ? new GSData(d) : o as GSData);
+		}
 	}
 
 	public class GSRequestData : GSData

@@ -48,5 +48,6 @@ namespace GameSparks.Api.Requests
 		public LogEventRequest() : base("LogEventRequest") { }
 		public LogEventRequest SetEventKey(string eventKey) { request.AddString("eventKey", eventKey); return this; }
 		public LogEventRequest SetEventAttribute(string key, string value) { request.AddString(key, value); return this; }
+		public LogEventRequest SetEventAttribute(string key, long value) { request.AddNumber(key, value); return this; }
 	}
 }
