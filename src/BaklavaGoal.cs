@@ -21,6 +21,8 @@ public class BaklavaGoal
 
 	public int itemsToCollect;
 
+	public int itemType = -1; // compile-only declaration for widgets; owner: board
+
 	public bool AcceptsTile(Tile tile)
 	{
 		return default;

@@ -1,13 +1,9 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// The dimming of a popup kept on screen behind another.
+/// </summary>
 public class BlackLayer
 {
-	public static Color darkColor;
+	public static Color darkColor = new Color(0.5f, 0.5f, 0.5f, 1f);
 }

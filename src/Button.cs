@@ -1,16 +1,14 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// The game's button. Taps reach the handler by name; a button can be pressed while it is active
+/// and enabled and the touch input valve of its popup or panel, if any, is open.
+/// </summary>
 public class Button : MonoBehaviour
 {
 	public bool IsPressable()
 	{
-		return default;
+		TouchInputValve valve = GetComponentInParent<TouchInputValve>();
+		return isActiveAndEnabled && (valve == null || valve.isOpen);
 	}
 }

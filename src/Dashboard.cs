@@ -1,13 +1,10 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
-
+/// <summary>
+/// The coins and lives bar at the top of the screen.
+/// </summary>
 public class Dashboard
 {
-	public static float dashboardHeight;
+	/// <summary>
+	/// Height in UI units (the UI camera shows 1136 units from top to bottom).
+	/// </summary>
+	public static float dashboardHeight = 100f;
 }

@@ -1,15 +1,13 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// The moves counter of the top panel; its animator plays the warning of the last five moves.
+/// </summary>
+[RequireComponent(typeof(Animator))]
 public class MoveCounter : MonoBehaviour
 {
 	public void PlayLastFiveMovesAnimation()
 	{
+		GetComponent<Animator>().SetTrigger("lastFiveMoves");
 	}
 }

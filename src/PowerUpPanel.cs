@@ -1,12 +1,8 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// The in-game power-up panel (GameController.powerUpPanel).
+/// </summary>
 public class PowerUpPanel : MonoBehaviour
 {
 }

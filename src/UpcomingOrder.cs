@@ -1,29 +1,37 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
 
+/// <summary>
+/// One slot of the Next board: the icon of a goal waiting behind the three visible orders.
+/// </summary>
 public class UpcomingOrder : MonoBehaviour
 {
+	public GameObject orderSpriteObject;
+
+	public int orderID;
+
+	/// <summary>
+	/// The descriptor is what CollectionGoal.descriptor gives: the goal itself.
+	/// </summary>
+	public void LoadType(object descriptor)
+	{
+		CustomerOrder.SetIcon(orderSpriteObject, descriptor as BaklavaGoal);
+	}
+
 	public void FadeOut(float delay)
 	{
+		CustomerOrder.FadeChildren(gameObject, 0, delay);
+		Destroy(gameObject, delay + CustomerOrder.moveDuration);
 	}
 
 	public void SlideIntoSpot(Vector3 position, float delay)
 	{
+		CustomerOrder.SlideTo(transform, position, delay);
 	}
 
 	public void FadeIntoSpot(Vector3 position, float delay)
 	{
+		CustomerOrder.SetAlphaInChildren(gameObject, 0);
+		CustomerOrder.FadeChildren(gameObject, 1, delay);
+		CustomerOrder.SlideTo(transform, position, delay);
 	}
-
-	public void LoadType(object descriptor)
-	{
-	}
-
-	public int orderID;
 }
