@@ -9,6 +9,6 @@ public class Button : MonoBehaviour
 	public bool IsPressable()
 	{
 		TouchInputValve valve = GetComponentInParent<TouchInputValve>();
-		return isActiveAndEnabled && (valve == null || valve.isOpen);
+		return enabled && gameObject.activeInHierarchy && (valve == null || valve.isOpen);
 	}
 }

@@ -60,7 +60,7 @@ public class CustomerOrder : MonoBehaviour
 			tick.SetActive(true);
 			Vector3 scale = tick.transform.localScale;
 			tick.transform.localScale = Vector3.zero;
-			HOTween.To(tick.transform, completeAnimationDuration, new TweenParms().Prop("localScale", scale).Ease(EaseType.EaseOutBack));
+			HOTween.To(tick.transform, completeAnimationDuration, new TweenParms().Prop("localScale", scale).Ease(EaseType.EaseOutExpo));
 			completeAnimationEndTime = Time.time + completeAnimationDuration;
 		}
 	}
@@ -78,7 +78,12 @@ public class CustomerOrder : MonoBehaviour
 	public void FadeOut(float delay)
 	{
 		FadeChildren(gameObject, 0, delay);
-		Destroy(gameObject, delay + moveDuration);
+		Invoke("DidFadeOut", delay + moveDuration);
+	}
+
+	void DidFadeOut()
+	{
+		Destroy(gameObject);
 	}
 
 	public void SlideIntoSpot(Vector3 position, float delay)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
 using GameSparks.Core;
@@ -7,8 +6,8 @@ using GameSparks.Api.Responses;
 
 /// <summary>
 /// The social panel of a popup: a prompt to join Facebook, or the friends' top scores of a level,
-/// asked from the server with the "LevelTopScores" event (script data "scores": a list of
-/// {name, score}).
+/// asked from the server with the "LevelTopScores" event. The answer's script data "scores" holds
+/// one {name, score} per rank, under the keys "1", "2", ...
 /// </summary>
 public class FacebookPanel : MonoBehaviour
 {
@@ -28,7 +27,7 @@ public class FacebookPanel : MonoBehaviour
 		ShowScores(null);
 		if(FB.IsLoggedIn)
 		{
-			new LogEventRequest().SetEventKey("LevelTopScores").SetEventAttribute("LEVEL", levelNumber).Send(OnTopScores, OnTopScores);
+			new LogEventRequest().SetEventKey("LevelTopScores").SetEventAttribute("LEVEL", levelNumber.ToString()).Send(OnTopScores, OnTopScores);
 		}
 	}
 
@@ -40,21 +39,21 @@ public class FacebookPanel : MonoBehaviour
 			return;
 		}
 
-		List<GSData> scores = null;
+		GSData scores = null;
 		if(!response.HasErrors && response.ScriptData != null)
 		{
-			scores = response.ScriptData.GetObjectList("scores");
+			scores = response.ScriptData.GetObject("scores");
 		}
 		ShowScores(scores);
 	}
 
-	void ShowScores(List<GSData> scores)
+	void ShowScores(GSData scores)
 	{
 		for(int i = 0; i < nameLabels.Length; i++)
 		{
-			bool shown = scores != null && i < scores.Count;
-			nameLabels[i].text = shown ? scores[i].GetString("name") : "";
-			scoreLabels[i].text = shown ? scores[i].GetNumber("score").ToString() : "";
+			GSData entry = (scores != null) ? scores.GetObject((i + 1).ToString()) : null;
+			nameLabels[i].text = (entry != null) ? entry.GetString("name") : "";
+			scoreLabels[i].text = (entry != null) ? entry.GetNumber("score").ToString() : "";
 		}
 	}
 }

@@ -53,8 +53,9 @@ namespace Baklava
 		public static Vector2 GetWorldSize()
 		{
 			Camera camera = Camera.main;
-			float height = camera.orthographicSize * 2;
-			return new Vector2(height * camera.aspect, height);
+			Vector3 bottomLeft = camera.ScreenToWorldPoint(Vector3.zero);
+			Vector3 topRight = camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
+			return new Vector2(topRight.x - bottomLeft.x, topRight.y - bottomLeft.y);
 		}
 
 		public static void OpenLink(string url)

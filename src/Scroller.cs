@@ -19,7 +19,7 @@ public class Scroller : MonoBehaviour
 		pos.y = _scroll;
 		if(animated)
 		{
-			HOTween.To(content, 0.3f, new TweenParms().Prop("localPosition", pos).Ease(EaseType.EaseOutQuad));
+			HOTween.To(content, 0.3f, new TweenParms().Prop("localPosition", pos).Ease(EaseType.EaseOutExpo));
 		}
 		else
 		{

@@ -16,7 +16,7 @@ public class StarBar : MonoBehaviour
 		scale.x = Mathf.Clamp01(percentage);
 		if(animated)
 		{
-			HOTween.To(fill.transform, 0.3f, new TweenParms().Prop("localScale", scale).Ease(EaseType.EaseOutQuad));
+			HOTween.To(fill.transform, 0.3f, new TweenParms().Prop("localScale", scale).Ease(EaseType.EaseOutExpo));
 		}
 		else
 		{

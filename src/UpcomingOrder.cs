@@ -20,7 +20,12 @@ public class UpcomingOrder : MonoBehaviour
 	public void FadeOut(float delay)
 	{
 		CustomerOrder.FadeChildren(gameObject, 0, delay);
-		Destroy(gameObject, delay + CustomerOrder.moveDuration);
+		Invoke("DidFadeOut", delay + CustomerOrder.moveDuration);
+	}
+
+	void DidFadeOut()
+	{
+		Destroy(gameObject);
 	}
 
 	public void SlideIntoSpot(Vector3 position, float delay)
