@@ -69,7 +69,7 @@ namespace GameSparks.Core
 	public static class GSJson
 	{
 		// Objects become GSData, arrays List<object>, whole numbers long, other numbers double.
-		public static object From(string json) { object o = Read(json); return (o is GSData) ? ((GSData)o).BaseData : o; } // compile-only (ui): the real SDK's name, owner: sdk
+		public static object From(string json) { object o = Read(json); return (o is GSData) ? ((GSData)o).BaseData : o; } // the real SDK's reader, used by UIController (added by ui; owner: sdk)
 		public static object Read(string json)
 		{
 			using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
