@@ -554,7 +554,7 @@ public class UIController : MonoBehaviour
 	public void ShowFriendsDialog(BaklavaMessageType messageType, bool flag)
 	{
 		string message = (messageType == BaklavaMessageType.LifeSent) ? "Here is a life for you!" : "Could you send me a life?";
-		FB.AppRequest(message, null, null, null, null, DataFunctions.MessageDataString(messageType, null), "Snack Truck Fever", (FBResult result) => {
+		FB.AppRequest(message, null, null, null, null, DataFunctions.MessageDataString(messageType, null), "Baklava", (FBResult result) => {
 			FriendsDialogAnswered(messageType, result);
 		});
 	}
