@@ -102,6 +102,10 @@ public class UIController : MonoBehaviour
 
 		BaklavaAchievementManager.shared.Init();
 		BaklavaAchievementManager.shared.GameInittedToSplashScreen();
+		// Push: registered after sign-in; Fox's push id goes to AuthenticationManager, which holds it
+		// until the handshake.
+		AuthenticationManager.OnGSAuthChange += (bool status) => LanbeVanAdManager.RegisterForPush();
+		FoxPlugin.OnRegisteredForRemoteNotifications += AuthenticationManager.shared.RegisterPushId;
 		AuthenticationManager.shared.Init(gameSparks);
 		LanbeVanAdManager.StartSession();
 		NotificationManager.AppLaunched();
@@ -410,6 +414,7 @@ public class UIController : MonoBehaviour
 
 	public void ShowLevelEndSuccessPopup(LevelData levelData)
 	{
+		HandShakeManager.shared.ShouldShowLevelWonAd();
 		LevelEndSuccessPopup popup = LoadPopup<LevelEndSuccessPopup>();
 		popup.Init(this);
 		popup.LoadLevelData(levelData);
