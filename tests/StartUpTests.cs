@@ -160,10 +160,14 @@ public class StartUpTests
 		Assert.Equal(new[] { CBLocation.PauseMenuRestart, CBLocation.LevelWon, CBLocation.MapScene }, Chartboost.Shown);
 		Assert.Equal(new[] { "LevelStarted level=1", "LevelLost level=1 reason=Restart", "LevelStarted level=1", "LevelWon level=1" }, Analytics.Flurry.Events);
 
+		TestGame.Do("tap UIController/LevelButtonPressed 2", "tap PlayButtonPressed", "wait 2", "drag 0,3 0,4 0,5", "wait 2", "drag 1,0 1,1 1,2", "wait 3");
+		Assert.Contains("TutorialComplete", Analytics.Flurry.Events);
+		Assert.Contains(5085, FoxPlugin.Ltvs);
+
 		Unibiller.PayNextPurchaseForTest();
 		TestGame.Do("tap UIController/StoreButtonPressed", "tap storeItems[0]/PurchaseButtonPressed", "wait 1");
 		Assert.Single(FoxPlugin.PurchaseEvents);
-		Assert.Contains("IAP Purchase", Analytics.Flurry.Events[4]);
+		Assert.StartsWith("IAP Purchase", Analytics.Flurry.Events[Analytics.Flurry.Events.Count - 1]);
 	}
 
 	[Fact]
