@@ -25,7 +25,8 @@ public class BoardInput : MonoBehaviour
 	}
 
 	void Update() {
-		if (!inputEnabled || board.moveInProgress) {
+		// A popup on top takes the touches, as its background does on a device
+		if (!inputEnabled || board.moveInProgress || UIController.shared.TopPopup() != null) {
 			return;
 		}
 		int row, col;
