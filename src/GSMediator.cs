@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameSparks.Core;
 using GameSparks.Api.Requests;
-using GameSparks.Api.Responses;
 
 /// <summary>
 /// Brings the progress the server keeps for the player into UserData. The "LoadProgress" answer's

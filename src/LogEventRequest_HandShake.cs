@@ -1,4 +1,3 @@
-using System;
 using GameSparks.Core;
 using GameSparks.Api.Responses;
 

@@ -1,12 +1,3 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using TMPro;
-using Baklava;
-using BaklavaData;
-using GameSparks.Core;
-using GameSparks.Api.Responses;
-
 public enum PopupState
 {
 	OffScreenPermanent,

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A title, a message and OK. Both texts may be terms or plain text. The controller's exit action
 /// runs through onDidExitAction once the popup has left.
