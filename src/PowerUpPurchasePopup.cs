@@ -59,8 +59,7 @@ public class PowerUpPurchasePopup : SmallBaklavaPopup
 	protected override void ConfigureCommon()
 	{
 		common.DisplayTitle(false);
-		common.DisplayCloseButton(true);
-		common.DisplayStars(false);
-		common.DisplayFacebook(false);
+
+		base.ConfigureCommon();
 	}
 }

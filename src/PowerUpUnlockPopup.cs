@@ -24,9 +24,8 @@ public class PowerUpUnlockPopup : SmallBaklavaPopup
 
 	protected override void ConfigureCommon()
 	{
-		common.DisplayTitle(true);
 		common.DisplayCloseButton(false);
-		common.DisplayStars(false);
-		common.DisplayFacebook(false);
+
+		base.ConfigureCommon();
 	}
 }

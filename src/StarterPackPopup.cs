@@ -37,12 +37,4 @@ public class StarterPackPopup : SmallBaklavaPopup
 	{
 		controller.DismissBaklavaPopup(this);
 	}
-
-	protected override void ConfigureCommon()
-	{
-		common.DisplayTitle(true);
-		common.DisplayCloseButton(true);
-		common.DisplayStars(false);
-		common.DisplayFacebook(false);
-	}
 }

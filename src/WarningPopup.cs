@@ -16,12 +16,4 @@ public class WarningPopup : SmallBaklavaPopup
 	{
 		controller.DismissBaklavaPopup(this);
 	}
-
-	protected override void ConfigureCommon()
-	{
-		common.DisplayTitle(true);
-		common.DisplayCloseButton(true);
-		common.DisplayStars(false);
-		common.DisplayFacebook(false);
-	}
 }
