@@ -11,9 +11,11 @@ public class FacebookAndHelpTests
 	static int WaitCount { get { return UIController.shared.waitCount; } }
 
 	[Fact]
-	public void FacebookConnectFromTheMapEndsTheWaitAndSwitchesToTheFacebookPlayer()
+	public void FacebookConnectFromTheMapEndsTheWaitAndKeepsThePlayersProgress()
 	{
 		TestGame.Start();
+		TestGame.Do("tap AgreeButtonPressed", "tap CollectButtonPressed");
+		Assert.Equal(10, UserData.current.hardCoins);
 		string deviceUser = UserData.current.GetUserID();
 		bool? told = null;
 		AuthenticationManager.OnFacebookAuthChange += loggedIn => told = loggedIn;
@@ -28,7 +30,8 @@ public class FacebookAndHelpTests
 		Assert.Equal(0, WaitCount);
 		Assert.False(UIController.shared.waitLayer.activeSelf);
 		Assert.True(UserData.current.HasLinkedFBAccount());
-		Assert.NotEqual(deviceUser, UserData.current.GetUserID());
+		Assert.Equal(deviceUser, UserData.current.GetUserID());
+		Assert.Equal(10, UserData.current.hardCoins);
 	}
 
 	[Fact]

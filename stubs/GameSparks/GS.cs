@@ -1,6 +1,7 @@
 // Stand-in for the GameSparks SDK's entry points (GameSparks.Core.GS, the GameSparksUnity component)
-// and, in GSBackend, for the GameSparks server itself: device and Facebook authentication, log
-// events answered from JSON files, push registration. Every answer arrives on the next frame.
+// and, in GSBackend, for the GameSparks server itself: device and Facebook authentication (a Facebook
+// connect links the account to the signed-in player), log events answered from JSON files, push
+// registration. Every answer arrives on the next frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,6 +39,8 @@ namespace GameSparks.Core
 	internal static class GSBackend
 	{
 		static Runner runner;
+		// The signed-in player, while GS.Authenticated
+		static string playerId;
 
 		internal static void Send<TResponse>(GSRequestData request, Func<GSData, TResponse> make, Action<TResponse> success, Action<TResponse> error)
 		{
@@ -52,7 +55,7 @@ namespace GameSparks.Core
 			});
 		}
 
-		internal static void Reset() { Runner.Drop(ref runner); }
+		internal static void Reset() { Runner.Drop(ref runner); playerId = null; }
 
 		static GSData Error(string key, object value)
 		{
@@ -77,7 +80,8 @@ namespace GameSparks.Core
 				case "DeviceAuthenticationRequest":
 					return Authenticate("u" + Runner.Hash(request.GetString("deviceId")));
 				case "FacebookConnectRequest":
-					return Authenticate("f" + Runner.Hash(request.GetString("accessToken")));
+					// Linked to the signed-in player, who stays; with nobody signed in, the account's own player
+					return Authenticate(GS.Authenticated ? playerId : "f" + Runner.Hash(request.GetString("accessToken")));
 				case "LogEventRequest":
 					return GS.Authenticated ? LogEvent(request.GetString("eventKey")) : Error("authentication", "NOTAUTHORIZED");
 				case "PushRegistrationRequest":
@@ -90,6 +94,7 @@ namespace GameSparks.Core
 		static GSData Authenticate(string userId)
 		{
 			GS.Authenticated = true;
+			playerId = userId;
 			GSData answer = Answer("userId", userId);
 			answer.BaseData["authToken"] = "t" + Runner.Hash(userId + "/" + Guid.NewGuid());
 			return answer;
