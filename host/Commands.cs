@@ -204,8 +204,23 @@ public static class Commands
 			{
 				sb.AppendLine((GameController.shared.levelData.doesHaveTimeLimit ? "time: " : "moves: ") + panel.movesLeft.text);
 			}
+			AppendPowerUps(sb, GameController.shared);
 		}
 		return sb.ToString();
+	}
+
+	/// <summary>
+	/// The power-up panel's buttons (count, + for none, or locked) and the power-up armed for the
+	/// next touch.
+	/// </summary>
+	static void AppendPowerUps(StringBuilder sb, GameController gameController)
+	{
+		List<string> buttons = new List<string>();
+		foreach(PowerUpButton button in gameController.powerUpPanel.GetComponentsInChildren<PowerUpButton>())
+		{
+			buttons.Add(button.puType + " " + (button.lockIcon.activeSelf ? "locked" : button.countLabel.text));
+		}
+		sb.AppendLine("power-ups: " + string.Join(", ", buttons) + "; armed: " + gameController.board.GetComponent<BoardInput>().ArmedPowerUp());
 	}
 
 	/// <summary>

@@ -54,8 +54,9 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// GameController with its Board (and BoardInput) and the two panels, inactive until
-	/// GameController.Start turns on the one the level needs. The cameras are UIController's.
+	/// GameController with its Board (and BoardInput), the power-up panel and the two top panels,
+	/// inactive until GameController.Start turns on the one the level needs. The cameras are
+	/// UIController's.
 	/// </summary>
 	public static void BuildGame()
 	{
@@ -69,5 +70,10 @@ public static class Scenes
 		gameController.ordersBackground.AddComponent<GameTopPanel>();
 		gameController.tugBackground.SetActive(false);
 		gameController.tugBackground.AddComponent<TugTopPanel>();
+		// The mixer, the shuffling text and the level-complete animations show only when the game turns them on
+		gameController.mixer.SetActive(false);
+		gameController.shufflingLabel.SetActive(false);
+		gameController.levelCompleteAnimation.SetActive(false);
+		gameController.levelCompleteBadgeAnimation.SetActive(false);
 	}
 }

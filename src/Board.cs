@@ -126,12 +126,60 @@ public class Board : MonoBehaviour
 	/// Makes a move of a chain of three or more (BoardInput checked it).
 	/// </summary>
 	public void ResolveChain(List<Piece> chain) {
+		ClearAsMove(chain, CollectionType.Match);
+	}
+
+	/// <summary>
+	/// Uses a power-up; it takes no move. The glove clears the piece, the knife its row and the
+	/// sponge every piece of its item type; the spatula swaps it with the neighbour; the mixer (no
+	/// piece) mixes the board as a shuffle does. One is taken from the player's and the use recorded.
+	/// </summary>
+	public void UsePowerUp(PowerUpType puType, Piece piece, Piece neighbour) {
+		GameController gameController = GameController.shared;
+		UserData.current.UsePowerUp(puType);
+		gameController.levelStats.RecordUsedPowerUp(puType);
+		if (puType == PowerUpType.Mixer) {
+			gameController.BoardWillMixItems(1.5f, 1.6f, 0.2f, true);
+			Invoke("ShuffleItems", 0.5f);
+		} else if (puType == PowerUpType.Spatula) {
+			bool coffeeAndTomato = (piece.itemType == 0 && neighbour.itemType == 5) || (piece.itemType == 5 && neighbour.itemType == 0);
+			if (levelData.levelType == LevelData.LevelType.TugOfWar && coffeeAndTomato) {
+				gameController.levelStats.RecordCoffeeTomatoSpatulaSwap();
+			}
+			int row = piece.row, col = piece.col;
+			MovePiece(piece, neighbour.row, neighbour.col);
+			MovePiece(neighbour, row, col);
+			ShuffleIfNoChain();
+		} else {
+			List<Piece> cleared = new List<Piece>();
+			foreach (Piece other in AllPieces(true)) {
+				bool inRow = puType == PowerUpType.Knife && other.row == piece.row;
+				bool sameType = puType == PowerUpType.Sponge && other.itemType == piece.itemType;
+				if (IsChainable(other) && (other == piece || inRow || sameType)) {
+					cleared.Add(other);
+				}
+			}
+			ClearAsMove(cleared, CollectionType.PowerUp);
+		}
+	}
+
+	void MovePiece(Piece piece, int row, int col) {
+		piece.row = row;
+		piece.col = col;
+		piece.transform.position = CellPosition(row, col);
+		pieces[row, col] = piece;
+	}
+
+	// Chains use a move; power-ups don't
+	void ClearAsMove(List<Piece> cleared, CollectionType collectionType) {
 		moveInProgress = true;
 		TopPanel panel = GameController.shared.currentPanel;
 		panel.MovementStarted();
 		EventManager.MoveStarted();
-		float duration = ClearPieces(chain, CollectionType.Match);
-		panel.MoveUsed();
+		float duration = ClearPieces(cleared, collectionType);
+		if (collectionType == CollectionType.Match) {
+			panel.MoveUsed();
+		}
 		Refill();
 		Invoke("MoveSequenceEnded", duration);
 	}
@@ -261,13 +309,13 @@ public class Board : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Mixes the pieces' types until a chain is possible; if mixing alone doesn't find one, new
-	/// types are drawn.
+	/// Mixes the pieces' types at least once, then until a chain is possible; if mixing alone
+	/// doesn't find one, new types are drawn.
 	/// </summary>
 	void ShuffleItems() {
 		List<Piece> list = AllPieces(false);
 		List<int> types = levelData.itemTypes;
-		for (int tries = 0; tries < 50 && !HasPossibleChain(); tries++) {
+		for (int tries = 0; tries == 0 || (tries < 50 && !HasPossibleChain()); tries++) {
 			for (int i = list.Count - 1; i > 0; i--) {
 				int j = Random.Range(0, i + 1);
 				int itemType = list[i].itemType;

@@ -1,10 +1,13 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Baklava;
 
 /// <summary>
 /// Reads the touch path over the board and hands a chain of three or more orthogonally adjacent
 /// pieces of one item type to the board. Stepping back onto the previous cell takes back the last
-/// link; a step to any other cell that doesn't extend the chain spoils the whole path.
+/// link; a step to any other cell that doesn't extend the chain spoils the whole path. An armed
+/// power-up takes the next touch instead: the glove, knife and sponge act on the touched piece, the
+/// spatula on a drag from one piece to a neighbouring one.
 /// </summary>
 public class BoardInput : MonoBehaviour
 {
@@ -12,6 +15,8 @@ public class BoardInput : MonoBehaviour
 	bool inputEnabled = true;
 	List<Piece> chain;
 	bool pathSpoiled;
+	PowerUpType armedPowerUp = PowerUpType.None;
+	Piece spatulaPiece;
 
 	void Awake() {
 		board = GetComponent<Board>();
@@ -24,13 +29,30 @@ public class BoardInput : MonoBehaviour
 		}
 	}
 
-	void Update() {
+	public bool IsTakingInput() {
 		// A popup on top takes the touches, as its background does on a device
-		if (!inputEnabled || board.moveInProgress || UIController.shared.TopPopup() != null) {
+		return inputEnabled && !board.moveInProgress && UIController.shared.TopPopup() == null;
+	}
+
+	public void ArmPowerUp(PowerUpType puType) {
+		armedPowerUp = puType;
+		spatulaPiece = null;
+	}
+
+	public PowerUpType ArmedPowerUp() {
+		return armedPowerUp;
+	}
+
+	void Update() {
+		if (!IsTakingInput()) {
 			return;
 		}
 		int row, col;
 		bool onBoard = board.CellAt(Camera.main.ScreenToWorldPoint(Input.mousePosition), out row, out col);
+		if (armedPowerUp != PowerUpType.None) {
+			PowerUpTouch(onBoard && board.IsChainable(board.PieceAt(row, col)) ? board.PieceAt(row, col) : null);
+			return;
+		}
 
 		if (Input.GetMouseButtonDown(0)) {
 			chain = null;
@@ -70,5 +92,28 @@ public class BoardInput : MonoBehaviour
 		} else {
 			pathSpoiled = true;
 		}
+	}
+
+	void PowerUpTouch(Piece touched) {
+		if (Input.GetMouseButtonDown(0)) {
+			spatulaPiece = null;
+			if (touched != null && armedPowerUp == PowerUpType.Spatula) {
+				spatulaPiece = touched;
+			} else if (touched != null) {
+				UseArmedPowerUp(touched, null);
+			}
+		} else if (spatulaPiece != null && Input.GetMouseButtonUp(0)) {
+			Piece first = spatulaPiece;
+			spatulaPiece = null;
+			if (touched != null && Mathf.Abs(first.row - touched.row) + Mathf.Abs(first.col - touched.col) == 1) {
+				UseArmedPowerUp(first, touched);
+			}
+		}
+	}
+
+	void UseArmedPowerUp(Piece piece, Piece neighbour) {
+		PowerUpType puType = armedPowerUp;
+		armedPowerUp = PowerUpType.None;
+		board.UsePowerUp(puType, piece, neighbour);
 	}
 }

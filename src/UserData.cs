@@ -656,6 +656,15 @@ public class UserData
 	}
 
 	/// <summary>
+	/// Takes one used in a level from the player's.
+	/// </summary>
+	public void UsePowerUp(PowerUpType puType)
+	{
+		AddPowerUps(puType, -1);
+		Changed();
+	}
+
+	/// <summary>
 	/// The power-up this level unlocks, the first time it starts (the unlock and three free ones
 	/// come with it); PowerUpType.Undefined otherwise.
 	/// </summary>
