@@ -126,7 +126,8 @@ public class Board : MonoBehaviour
 	/// Makes a move of a chain of three or more (BoardInput checked it).
 	/// </summary>
 	public void ResolveChain(List<Piece> chain) {
-		ClearAsMove(chain, CollectionType.Match);
+		ClearAndRefill(chain, CollectionType.Match);
+		GameController.shared.currentPanel.MoveUsed();
 	}
 
 	/// <summary>
@@ -159,7 +160,7 @@ public class Board : MonoBehaviour
 					cleared.Add(other);
 				}
 			}
-			ClearAsMove(cleared, CollectionType.PowerUp);
+			ClearAndRefill(cleared, CollectionType.PowerUp);
 		}
 	}
 
@@ -170,16 +171,12 @@ public class Board : MonoBehaviour
 		pieces[row, col] = piece;
 	}
 
-	// Chains use a move; power-ups don't
-	void ClearAsMove(List<Piece> cleared, CollectionType collectionType) {
+	// A chain's or a power-up's clearing, until the next move can begin
+	void ClearAndRefill(List<Piece> cleared, CollectionType collectionType) {
 		moveInProgress = true;
-		TopPanel panel = GameController.shared.currentPanel;
-		panel.MovementStarted();
+		GameController.shared.currentPanel.MovementStarted();
 		EventManager.MoveStarted();
 		float duration = ClearPieces(cleared, collectionType);
-		if (collectionType == CollectionType.Match) {
-			panel.MoveUsed();
-		}
 		Refill();
 		Invoke("MoveSequenceEnded", duration);
 	}
