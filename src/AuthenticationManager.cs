@@ -293,14 +293,14 @@ public class AuthenticationManager : MonoBehaviour
 	
 	/// <summary>
 	/// The send is delayed by 8 seconds. A second call within that window replaces tmpPushId and
-	/// queues another Invoke; the first run sends the newer id and clears it, so the second run
-	/// sends null.
+	/// starts the delay again, so only the newer id is sent.
 	/// </summary>
 	void SendPushRegistration(string pushId)
 	{
 		tmpPushId = pushId;
 		
 		// add delay
+		CancelInvoke("FinalSendPushRegistration");
 		Invoke("FinalSendPushRegistration", 8f);
 	}
 	

@@ -409,8 +409,8 @@ public class GameController : MonoBehaviour {
 	                              float anInputDisableDuration, float startDelay, bool isMixer) {
 		this.mixerVisibleDuration = aMixerVisibleDuration;
 		this.inputDisableDuration = anInputDisableDuration;
-		// Board input alone is turned off here; MixingEnded turns it back on after
-		// inputDisableDuration, not gameInputEnabled.
+		// Board input alone is turned off here; after inputDisableDuration MixingEnded gives it back
+		// what the game allows, so a pause or game over during the mix keeps it off.
 		boardInput.SetInputEnabled(false);
 		if (isMixer) {
 			Invoke("StartMixer", startDelay);
@@ -448,7 +448,7 @@ public class GameController : MonoBehaviour {
 	}
 	
 	void MixingEnded() {
-		this.boardInput.SetInputEnabled(true);
+		SetGameInputEnabled(gameInputEnabled);
 	}
 
 	public PowerUpPanel powerUpPanel;

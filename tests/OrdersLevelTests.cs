@@ -211,6 +211,16 @@ public class OrdersLevelTests
 		UserData.current.hardCoins = 9;
 		TestGame.Do("tap ContinueButtonPressed");
 		Assert.Equal("0:29", Moves);
+
+		// Time runs out during a mix: the board stays off once the mixer is done
+		UserData.current.unlockedPowerUps.Add(PowerUpType.Mixer);
+		UserData.current.powerUps[PowerUpType.Mixer] = 1;
+		while (Moves != "0:01")
+			TestGame.Do("wait 0.1");
+		TestGame.Do("tap powerUpPanel/MixerButtonPressed", "wait 1.4");
+		Assert.True(Game.gameover);
+		Assert.Null(TestGame.Top());
+		Assert.False(Game.board.GetComponent<BoardInput>().IsTakingInput());
 	}
 
 	[Fact]
