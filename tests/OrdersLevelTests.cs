@@ -213,8 +213,7 @@ public class OrdersLevelTests
 		Assert.Equal("0:29", Moves);
 
 		// Time runs out during a mix: the board stays off once the mixer is done
-		UserData.current.unlockedPowerUps.Add(PowerUpType.Mixer);
-		UserData.current.powerUps[PowerUpType.Mixer] = 1;
+		PowerUpTests.Give(PowerUpType.Mixer, 1);
 		while (Moves != "0:01")
 			TestGame.Do("wait 0.1");
 		TestGame.Do("tap powerUpPanel/MixerButtonPressed", "wait 1.4");

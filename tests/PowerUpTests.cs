@@ -25,7 +25,7 @@ public class PowerUpTests
 		TestGame.Do("tap OKButtonPressed");
 	}
 
-	static void Give(PowerUpType puType, int amount)
+	internal static void Give(PowerUpType puType, int amount)
 	{
 		UserData.current.unlockedPowerUps.Add(puType);
 		UserData.current.powerUps[puType] = amount;
