@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine;
 using I2.Loc;
 using System;
 
@@ -57,8 +56,8 @@ public class NotificationManager : MonoBehaviour
     /// </summary>
     static void AddLocalNotification(string alertBody, string tickerText, DateTime fireDate, int notificationId)
     {
-        DateTime utcTime = DateTime.Now;
-        TimeSpan diff = fireDate.Subtract(utcTime);
+        DateTime now = DateTime.Now;
+        TimeSpan diff = fireDate.Subtract(now);
         EtceteraAndroid.scheduleNotification((Int64)diff.TotalSeconds,
                                 "Snack Truck Fever",
                                 alertBody,
