@@ -126,15 +126,15 @@ public class BaklavaPopup : MonoBehaviour
 	public void SetColorInChildren(Color color)
 	{	
 		SpriteRenderer[] childrenRenderers = gameObject.GetComponentsInChildren<SpriteRenderer>();
-		foreach(var curSpriteTransform in childrenRenderers)
+		foreach(var curSpriteRenderer in childrenRenderers)
 		{
-			curSpriteTransform.color = color;
+			curSpriteRenderer.color = color;
 		}
 		
 		TextMeshPro[] childrenText = gameObject.GetComponentsInChildren<TextMeshPro>();
-		foreach(var curTextTransform in childrenText)
+		foreach(var curText in childrenText)
 		{
-			curTextTransform.color = color;
+			curText.color = color;
 		}
 	}
 
