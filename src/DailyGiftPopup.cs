@@ -48,9 +48,9 @@ public class DailyGiftPopup : SmallBaklavaPopup
 		// Unknown codes leave puType at None, and the description text is then left as it is.
 		if(puType != PowerUpType.None)
 		{
-			var queenName = I2.Loc.LocalizationManager.GetTermTranslation(TextResources.FreePowerupsTerm(puType));
+			var freePowerUps = I2.Loc.LocalizationManager.GetTermTranslation(TextResources.FreePowerupsTerm(puType));
 			var enjoy = I2.Loc.LocalizationManager.GetTermTranslation("DAILYGIFT/ENJOY");
-			descriptionLocalizer.UpdateWithStringOverride(Functions.MakeYellow(queenName) + "\n" + enjoy);
+			descriptionLocalizer.UpdateWithStringOverride(Functions.MakeYellow(freePowerUps) + "\n" + enjoy);
 		}
 	}
 	
