@@ -81,7 +81,7 @@ public class PopupCommon : MonoBehaviour
 				{
 					bg.sprite = UIController.shared.smallTitleBg;
 				}
-				titleWidth = 220f;
+				titleWidth = widthToScaleDown;
 			}
 			else
 			{
