@@ -319,33 +319,33 @@ public class GameTopPanel : TopPanel {
 		// next orders
 		int end = Mathf.Min(6, goals.Count);
 		for (int i = 3; i < end; i++) {
-			int mapper = orderMapping[i];
-			int minusNum = i - 3;
-			if (mapper != i) {
-				if (mapper == -1) {
-					if (nextOrders[minusNum] != null) {
-						nextOrders[minusNum].FadeOut(timeForCompleteAnimation);
-						nextOrders[minusNum] = null;
+			int goalIndex = orderMapping[i];
+			int nextSlot = i - 3;
+			if (goalIndex != i) {
+				if (goalIndex == -1) {
+					if (nextOrders[nextSlot] != null) {
+						nextOrders[nextSlot].FadeOut(timeForCompleteAnimation);
+						nextOrders[nextSlot] = null;
 					}
 				}
-				else if (mapper < end) {
-					if (nextOrders[minusNum] != null) {
-						nextOrders[minusNum].FadeOut(timeForCompleteAnimation);
-						nextOrders[minusNum] = null;
+				else if (goalIndex < end) {
+					if (nextOrders[nextSlot] != null) {
+						nextOrders[nextSlot].FadeOut(timeForCompleteAnimation);
+						nextOrders[nextSlot] = null;
 					}
 
-					nextOrders[minusNum] = nextOrders[mapper - 3];
-					nextOrders[minusNum].SlideIntoSpot(nextPlaceholders[i - 3].transform.position, timeForCompleteAnimation);
-					nextOrders[mapper - 3] = null;
+					nextOrders[nextSlot] = nextOrders[goalIndex - 3];
+					nextOrders[nextSlot].SlideIntoSpot(nextPlaceholders[i - 3].transform.position, timeForCompleteAnimation);
+					nextOrders[goalIndex - 3] = null;
 				}
 				else if (orderMapping[i] < goals.Count) {
-					if (nextOrders[minusNum] != null) {
-						nextOrders[minusNum].FadeOut(timeForCompleteAnimation);
-						nextOrders[minusNum] = null;
+					if (nextOrders[nextSlot] != null) {
+						nextOrders[nextSlot].FadeOut(timeForCompleteAnimation);
+						nextOrders[nextSlot] = null;
 					}
 
-					nextOrders[minusNum] = ((GameObject)Instantiate(nextPlaceholders[i - 3])).GetComponent<UpcomingOrder>();
-					PrepareOrder(nextOrders[minusNum], nextPlaceholders[minusNum], goals[mapper] as CollectionGoal);
+					nextOrders[nextSlot] = ((GameObject)Instantiate(nextPlaceholders[i - 3])).GetComponent<UpcomingOrder>();
+					PrepareOrder(nextOrders[nextSlot], nextPlaceholders[nextSlot], goals[goalIndex] as CollectionGoal);
 					Vector3 endPos = nextOrders[i - 3].transform.position;
 					// A new upcoming order starts one slot height away from its spot and fades in
 					// from there.
