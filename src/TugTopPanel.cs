@@ -121,9 +121,9 @@ public class TugTopPanel : TopPanel {
 			}
 
 			else {
-				SpriteRenderer scoverSprite = cover2Object.GetComponent<SpriteRenderer>();
-				scoverSprite.sortingLayerID = badSprite.sortingLayerID;
-				scoverSprite.sortingOrder = badSprite.sortingOrder + 1;
+				SpriteRenderer cover2Sprite = cover2Object.GetComponent<SpriteRenderer>();
+				cover2Sprite.sortingLayerID = badSprite.sortingLayerID;
+				cover2Sprite.sortingOrder = badSprite.sortingOrder + 1;
 		
 				// With two items, each sits half the spacing (0.25 units) either side of the
 				// placeholder, and the second is drawn on top.
@@ -146,9 +146,9 @@ public class TugTopPanel : TopPanel {
 				goodTargets.Add(placeholder.position);
 			}
 			else {
-				SpriteRenderer spieceSprite = good2Object.GetComponent<SpriteRenderer>();
-				spieceSprite.sortingLayerID = goodSprite.sortingLayerID;
-				spieceSprite.sortingOrder = goodSprite.sortingOrder + 1;
+				SpriteRenderer piece2Sprite = good2Object.GetComponent<SpriteRenderer>();
+				piece2Sprite.sortingLayerID = goodSprite.sortingLayerID;
+				piece2Sprite.sortingOrder = goodSprite.sortingOrder + 1;
 				
 				Vector3 offset = new Vector3(itemSpacing / 2, 0, 0);
 				Functions.EqualizeToPlaceholder(goodObject.transform, placeholder, -offset);
