@@ -92,12 +92,12 @@ public class LevelStats {
         TileType type = tile.tileType;
         // Only tortilla tiles that started with one or two layers are counted; other layer counts
         // are ignored.
-        int intitialLayers = tile.initialNumLayers;
+        int initialLayers = tile.initialNumLayers;
         
         if (type == TileType.Tortilla) {
-            if (intitialLayers == 1) {
+            if (initialLayers == 1) {
                 tortillaChipsCollected++;
-            } else if (intitialLayers == 2) {
+            } else if (initialLayers == 2) {
                 doubleTortillaChipsCollected++;
             }
         }
