@@ -113,13 +113,13 @@ public class LevelEndExtraMoveOffer : SmallBaklavaPopup
 		{
 			GameResources resources = GameResources.shared;
 			List<int> goodItems = levelData.tugGoal.goodItems;
-			int numbOfGoodItems = goodItems.Count;
+			int numGoodItems = goodItems.Count;
 			// Every good item counts as a goal here, so the centring below uses the full list
 			// length.
-			int numGoalsLeft = numbOfGoodItems; // Should be all of them in the same position
+			int numGoalsLeft = numGoodItems; // Should be all of them in the same position
 			for(int i = 0; i < 3; i ++)
 			{
-				if(i < numbOfGoodItems)
+				if(i < numGoodItems)
 				{
 					items[i].GetComponent<SpriteRenderer>().sprite = resources.bigPieceSprites[goodItems[i]];
 					// Tug-of-war goals have no remaining count, so the number text is hidden
@@ -557,9 +557,9 @@ public class LevelStartPopup : BaklavaPopup
 				// it by 20.
 				float originalHeight = levelTypeSprite.bounds.size.y;
 				levelTypeSprite.sprite = SpriteForOrderType(goals[0].goalType, goals[0]);
-				float difHeight = levelTypeSprite.bounds.size.y;
+				float newHeight = levelTypeSprite.bounds.size.y;
 				Vector3 lTPos = levelTypeSprite.transform.position;
-				lTPos.y += difHeight * 0.5f - originalHeight * 0.5f;
+				lTPos.y += newHeight * 0.5f - originalHeight * 0.5f;
 				levelTypeSprite.transform.position = lTPos;
 			}
 			else
@@ -607,9 +607,9 @@ public class LevelStartPopup : BaklavaPopup
 		{
 			float originalHeight = levelTypeSprite.bounds.size.y;
 			levelTypeSprite.sprite = SpriteForBossType(levelData.tugGoal.bossType);
-			float difHeight = levelTypeSprite.bounds.size.y;
+			float newHeight = levelTypeSprite.bounds.size.y;
 			Vector3 lTPos = levelTypeSprite.transform.position;
-			lTPos.y += difHeight * 0.5f - originalHeight * 0.5f;
+			lTPos.y += newHeight * 0.5f - originalHeight * 0.5f;
 			levelTypeSprite.transform.position = lTPos;
 		}
 		UserData userData = UserData.current;
