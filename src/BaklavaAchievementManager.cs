@@ -530,9 +530,9 @@ public class BaklavaAchievementManager {
 
 				else if(status.Name == "sent") {
 					
-					foreach(XmlNode unsent in status.ChildNodes) {
+					foreach(XmlNode sentItem in status.ChildNodes) {
 						
-						sent[unsent.Name] = XmlConvert.ToInt32(unsent.InnerText);
+						sent[sentItem.Name] = XmlConvert.ToInt32(sentItem.InnerText);
 						
 					}
 				}
