@@ -253,13 +253,13 @@ public class AuthenticationManager : MonoBehaviour
 
 	void GSFacebookAuthenticatedWithResponse(GSTypedResponse response)
 	{
-		bool freshGame = UserData.current.HandlePossibleUserChangeAfterFacebookAuth(response);
+		UserData.current.HandlePossibleUserChangeAfterFacebookAuth(response);
 		NotifyAuthenticated();
 	}
 	
 	void GSDeviceAuthenticatedWithResponse(GSTypedResponse response)
 	{
-		bool freshGame = UserData.current.HandlePossibleUserChangeAfterDeviceAuth(response);
+		UserData.current.HandlePossibleUserChangeAfterDeviceAuth(response);
 		NotifyAuthenticated();
 	}
 	

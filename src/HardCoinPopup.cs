@@ -62,7 +62,7 @@ public class HardCoinPopup : BaklavaPopup
 
 	void OnPurchaseButtonPressed(int storeItemIndex)
 	{	
-		bool purchaseSuccess = UserData.current.MakeIAP(storeItems[storeItemIndex].unibillId);
+		UserData.current.MakeIAP(storeItems[storeItemIndex].unibillId);
 	}
 	
 	/// <summary>
