@@ -193,9 +193,9 @@ public class LanbeVanAdManager
 				}
 				
 				// Flurry
-				Dictionary<string, string> params1 = new Dictionary<string, string> ();
-				params1 ["unibillId"] = unibillId;
-				MonoSingleton<Analytics.Flurry>.Instance.LogEvent ("IAP Purchase", params1);
+				Dictionary<string, string> details = new Dictionary<string, string> ();
+				details ["unibillId"] = unibillId;
+				MonoSingleton<Analytics.Flurry>.Instance.LogEvent ("IAP Purchase", details);
     }
 	
 	
