@@ -33,7 +33,7 @@ public class GSMediator
 
 	public void LoadGameProgress()
 	{
-		if (!GS.Available || !GS.Authenticated)
+		if (!AuthenticationManager.shared.IsGameSparksLoggedIn())
 		{
 			return;
 		}

@@ -459,7 +459,7 @@ public class UserData
 	/// </summary>
 	BaklavaTransactions.TransactionPossibility SpendHardCoins(LogEventRequest request, int hardCoinCost, Action apply, Action<LogEventResponse> success, Action<LogEventResponse> fail)
 	{
-		if (!GS.Available || !GS.Authenticated)
+		if (!AuthenticationManager.shared.IsGameSparksLoggedIn())
 		{
 			return BaklavaTransactions.TransactionPossibility.Impossible;
 		}
@@ -813,7 +813,7 @@ public class UserData
 
 	void SendReceipt(PendingReceipt pending)
 	{
-		if (!GS.Available || !GS.Authenticated)
+		if (!AuthenticationManager.shared.IsGameSparksLoggedIn())
 		{
 			return;
 		}
