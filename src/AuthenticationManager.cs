@@ -320,7 +320,7 @@ public class AuthenticationManager : MonoBehaviour
 		tmpPushId = null;
 	}
 
-	string PlatformString()
+	public string PlatformString()
 	{
 		if (Application.platform == RuntimePlatform.Android)
 		{

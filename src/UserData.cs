@@ -294,16 +294,7 @@ public class UserData
 
 	public void StartAuthenticationProcess()
 	{
-		string platform = "Unknown";
-		if (Application.platform == RuntimePlatform.Android)
-		{
-			platform = "ANDROID";
-		}
-		else if (Application.platform == RuntimePlatform.IPhonePlayer)
-		{
-			platform = "IOS";
-		}
-		AuthenticationManager.shared.DeviceAuthenticate(SystemInfo.deviceUniqueIdentifier, platform, SystemInfo.deviceModel, SystemInfo.operatingSystem);
+		AuthenticationManager.shared.DeviceAuthenticate(SystemInfo.deviceUniqueIdentifier, AuthenticationManager.shared.PlatformString(), SystemInfo.deviceModel, SystemInfo.operatingSystem);
 	}
 
 	public bool HandlePossibleUserChangeAfterDeviceAuth(GSTypedResponse response)
